@@ -1,0 +1,5 @@
+namespace GalveVel
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
