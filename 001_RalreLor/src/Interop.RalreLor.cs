@@ -205,9 +205,9 @@ namespace RalreLor
 
         public void Dispose()
         {
-            this.Finalize();
-            // Finalize has already been called directly, so the runtime is told not to run it
-            // again.
+            this.Release();
+            // The finalizer's work has already been done here, so the runtime is told not to run
+            // it again.
             global::System.GC.SuppressFinalize(this);
             return;
         }

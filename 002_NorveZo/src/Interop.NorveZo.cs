@@ -55,7 +55,7 @@ namespace NorveZo {
     [Guid("75D22E00-C6E4-47AA-B0D9-3A7D666AB2A4")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
-    public class ViewerCntrlClass : IViewerCntrl, ViewerCntrl, _IViewerCntrlEvents_Event {
+    public partial class ViewerCntrlClass : IViewerCntrl, ViewerCntrl, _IViewerCntrlEvents_Event {
         
         [DispId(1)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
@@ -153,7 +153,7 @@ namespace NorveZo {
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType((short)(0x0002))]
     [ComImport()]
-    public class OIAnnotationObjClass : IOIAnnotationObj, OIAnnotationObj {
+    public partial class OIAnnotationObjClass : IOIAnnotationObj, OIAnnotationObj {
         
         [DispId(3)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
@@ -289,7 +289,7 @@ namespace NorveZo {
     [Guid("F2A3F156-B9E4-43F7-AAF5-7DD0A6F2C0F0")]
     [ClassInterface(ClassInterfaceType.None)]
     [TypeLibType((short)(0x0002))]
-    public class OIAnnotationObjsClass : IOIAnnotationObjs, OIAnnotationObjs, System.Collections.IEnumerable {
+    public partial class OIAnnotationObjsClass : IOIAnnotationObjs, OIAnnotationObjs, System.Collections.IEnumerable {
         
         /// <summary>
         /// The -4 dispatch id is the standard COM enumerator slot; the custom marshaler wraps the

@@ -106,7 +106,7 @@ namespace NorveZo
     [global::System.Runtime.InteropServices.ComImport]
     [global::System.Runtime.InteropServices.TypeLibType(4288)]
     [global::System.Runtime.InteropServices.Guid("04D6E77C-3029-46F5-AB14-D52AAD63E912")]
-    public interface IOIAnnotationObj
+    public partial interface IOIAnnotationObj
     {
         [global::System.Runtime.InteropServices.DispId(3)]
         void SetLinePoints(double dX1, double dY1, double dX2, double dY2);
@@ -131,7 +131,7 @@ namespace NorveZo
     [global::System.Runtime.InteropServices.ComImport]
     [global::System.Runtime.InteropServices.TypeLibType(4288)]
     [global::System.Runtime.InteropServices.Guid("4366029C-9FB2-433C-900E-4148FF944F4D")]
-    public interface IViewerCntrl
+    public partial interface IViewerCntrl
     {
         /// <summary>
         /// Filenames cross as BSTRs, so a null string arrives as a null BSTR and the viewer decides
@@ -222,7 +222,7 @@ namespace NorveZo
     [global::System.Runtime.InteropServices.ComImport]
     [global::System.Runtime.InteropServices.TypeLibType(4288)]
     [global::System.Runtime.InteropServices.Guid("38193AEC-3988-4249-AD8C-BCE086946379")]
-    public interface IOIAnnotationObjs : System.Collections.IEnumerable
+    public partial interface IOIAnnotationObjs : System.Collections.IEnumerable
     {
         /// <summary>
         /// DispId -4 is the standard COM enumerator member; the custom marshaler wraps IEnumVARIANT

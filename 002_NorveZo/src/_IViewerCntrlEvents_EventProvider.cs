@@ -633,9 +633,9 @@ namespace NorveZo
         
         public void Dispose()
         {
-            // Runs Finalize directly, then SuppressFinalize keeps the garbage collector from
-            // running it a second time.
-            this.Finalize();
+            // Does the finalizer's work directly, then SuppressFinalize keeps the garbage collector
+            // from running it a second time.
+            this.Release();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -11,19 +11,15 @@ namespace RalreLor
     
     
     /// <summary>
-    /// Embedded COM interop type: the identifier pairs this delegate with the converter's type
-    /// library, so the GUID and full name must stay as they are or the event binding fails at run
-    /// time.
+    /// Mirrors the converter's ProgressEvent signature one for one; changing a parameter type breaks
+    /// the event sink.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor._IConversionCntrlEvents_ProgressEventEventHandler" +
-        "")]
     public delegate void _IConversionCntrlEvents_ProgressEventEventHandler([System.Runtime.InteropServices.InAttribute()] int mode, [System.Runtime.InteropServices.InAttribute()] int val);
 
     /// <summary>
     /// Values cross COM as integers, so each number must match the converter's type library rather
     /// than its position in this list.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiCompression")]
     public enum oiCompression
     {
         oiNoCompression = 0,
@@ -34,7 +30,6 @@ namespace RalreLor
     /// Explicit numbers are the ones the converter expects; inserting or renumbering a member would
     /// select a different output format.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiFormat")]
     public enum oiFormat
     {
         oi_Hamamatsu = 0,
@@ -51,7 +46,6 @@ namespace RalreLor
     /// Default (0) leaves the subsampling choice to the converter; the other values pick a fixed
     /// ratio.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiJpegYCrCbSubsampling")]
     public enum oiJpegYCrCbSubsampling
     {
         oiJpegYCrCbSubsamplingDefault = 0,
@@ -60,7 +54,6 @@ namespace RalreLor
         oiJpegYCrCbSubsampling444 = 3,
     }
     
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiOrganisation")]
     public enum oiOrganisation
     {
         oiStripped = 0,
@@ -68,10 +61,9 @@ namespace RalreLor
     }
     
     /// <summary>
-    /// Type identifier and values must stay in step with the converter library; the names carry no
-    /// meaning beyond what it assigns them.
+    /// Values must stay in step with the converter library; the names carry no meaning beyond what
+    /// it assigns them.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiSyntaxCompressionQuality")]
     public enum oiSyntaxCompressionQuality
     {
         oiCompressionQ0 = 0,
@@ -79,7 +71,6 @@ namespace RalreLor
         oiCompressionQ2 = 2,
     }
     
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiSyntaxCompressionType")]
     public enum oiSyntaxCompressionType
     {
         oiCompressionHulsken2 = 0,
@@ -93,7 +84,6 @@ namespace RalreLor
     /// Same numbering rule as the other converter enums: the value sent is the integer, not the
     /// name.
     /// </summary>
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("efe37ee1-88b0-497e-a4ef-5c37cd4be107", "RalreLor.oiSyntaxContainerType")]
     public enum oiSyntaxContainerType
     {
         oiContainerFicom = 0,
