@@ -1,5 +1,3 @@
-using TorlaRo.ViewerWPF;
-using TorlaRo.ViewerWPF.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

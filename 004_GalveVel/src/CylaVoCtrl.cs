@@ -779,7 +779,7 @@ namespace GalveVel
                 this.UpdateLayout();
                 // Folder style shows the workspace list; every other style shows the case list.
                 // The layout pass runs first so the list has its real size when it refreshes.
-                if ((ViewStyle == ViewStyles.ViewSytleFolder))
+                if ((ViewStyle == ViewStyles.ViewStyleFolder))
                 {
                     _CaseList.Visibility = Visibility.Collapsed;
                     _WsList.Visibility = Visibility.Visible;
@@ -806,7 +806,7 @@ namespace GalveVel
 			// matches the icon and check state to it.
 			if (!IsLoadListVisible)
 			{
-				if ((ViewStyle == ViewStyles.ViewSytleFolder))
+				if ((ViewStyle == ViewStyles.ViewStyleFolder))
 				{
                     gridCases.Visibility = Visibility.Collapsed;
                     gridLoad.Visibility = Visibility.Visible;
@@ -852,7 +852,7 @@ namespace GalveVel
                     BitmapImage biOpen = new BitmapImage();
 
                     biOpen.BeginInit();
-                    biOpen.UriSource = new Uri("Images/Open32.png", UriKind.Relative);
+                    biOpen.UriSource = new Uri("pack://application:,,,/GalveVel;component/Images/Open32.png");
                     biOpen.EndInit();
                     imgOpen.Source = biOpen;
                 }
@@ -869,7 +869,7 @@ namespace GalveVel
                     BitmapImage biClose = new BitmapImage();
 
                     biClose.BeginInit();
-                    biClose.UriSource = new Uri("Images/Close32.png", UriKind.Relative);
+                    biClose.UriSource = new Uri("pack://application:,,,/GalveVel;component/Images/Close32.png");
                     biClose.EndInit();
                     imgOpen.Source = biClose;
                 }
@@ -893,9 +893,9 @@ namespace GalveVel
             FireFullscreenRequestEvent();
 
             if (IsFullscreenChecked)
-                imgFullscreen.Source = new BitmapImage(new Uri("Images/fullscreen-off_2@48px.png", UriKind.Relative));
+                imgFullscreen.Source = new BitmapImage(new Uri("pack://application:,,,/GalveVel;component/Images/fullscreen-off_2@48px.png"));
             else
-                imgFullscreen.Source = new BitmapImage(new Uri("Images/fullscreen_2@48px.png", UriKind.Relative));
+                imgFullscreen.Source = new BitmapImage(new Uri("pack://application:,,,/GalveVel;component/Images/fullscreen_2@48px.png"));
              
         }
 

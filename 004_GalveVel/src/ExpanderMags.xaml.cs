@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Input;
 using System.Globalization;
 
-using CytaTix;
 
 #endregion Using
 
@@ -144,7 +143,7 @@ namespace GalveVel {
             StackPanel panel;
             Label lab;
 
-            string s = "/NormeBex;component/Images/ViewScan.ico";
+            string s = "/GalveVel;component/Images/ViewScan.ico";
             bi = new BitmapImage();
             image = new Image();
             panel = new StackPanel();

@@ -199,7 +199,7 @@ namespace GalveVel
             else
             {
                 // ALL SCANS FOR ACTIVE CASE ID
-                listScans = this.CaseMgr.GetScansForCase(this.CaseID, SortByTags.TagDateTime);
+                listScans = this.CaseMgr.GetScansForCase(this.CaseID, BelraTec.SortByTags.SortDateDescending);
             }
 
             _ScanList.ShowScans(listScans);

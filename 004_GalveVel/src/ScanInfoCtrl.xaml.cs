@@ -9,7 +9,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Automation;
-using Xceed.Wpf.Toolkit;
 
 namespace GalveVel
 {

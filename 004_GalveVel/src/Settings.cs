@@ -278,7 +278,7 @@ namespace GalveVel
         /// </summary>
         /// <param name="sFile">the file path of the xml file to save.</param>
         /// <returns>if sucessfully saved return TRUE; else FALSE.</returns>
-        public bool SaveSettings(string sFile)
+        public bool SaveSettings(string sFile = null)
         {
             // The same fallback as in LoadSettings: a save to a path that does not exist yet goes
             // to the default file instead of creating that path.

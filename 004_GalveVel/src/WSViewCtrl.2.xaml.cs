@@ -259,6 +259,38 @@ namespace GalveVel
         // PROGRESS DIALOG
         LoadWorkspaceProgressDlg _ProgressDlg = null;
 
+        //-------------------------------------------------------------------------
+        public WSViewCtrl()
+        {
+            InitializeComponent();
+
+            WsView = new NorveZo.ViewerCntrl();
+            WsView.BitmapChanged += WsView_BitmapChanged;
+            WsView.PreviewBitmapChanged += WsView_PreviewBitmapChanged;
+            WsView.AnnotationObjAdded += WsView_AnnotationObjAdded;
+            WsView.AnnotationObjSelected += WsView_AnnotationObjSelected;
+            WsView.AnnotationObjChanged += WsView_AnnotationObjChanged;
+            WsView.AutoScrollChanged += WsView_AutoScrollChanged;
+            WsView.ProgressEvent += WsView_ProgressEvent;
+
+            slideView.WsView = WsView;
+            zviewer.SetViewer(this);
+
+            expMags.MagSelected += expMags_MagSelected;
+            exScanInfo.Expanded += exScanInfo_Expanded;
+            exScanInfo.Collapsed += exScanInfo_Collapsed;
+            slideView.LabelMouseEnter += slideView_LabelMouseEnter;
+            slideView.LabelMouseLeave += slideView_LabelMouseLeave;
+            slideView.LabelMouseLeftButtonDown += slideView_LabelMouseLeftButtonDown;
+            labelView.MouseLeftButtonDown += labelView_MouseLeftButtonDown;
+            labelView.MouseLeave += labelView_MouseLeave;
+        }
+
+        public WSViewCtrl(CylaVoCtrl ParentViewer) : this()
+        {
+            _ParentViewer = ParentViewer;
+        }
+
 
         public void SetMaxMag(double MaxMag)
         {
@@ -510,7 +542,8 @@ namespace GalveVel
                 return false;
             }
 
-            LoadWorkspaceProgressDlg progressDlg = null;
+            LoadWorkspaceProgressDlg progressDlg = new LoadWorkspaceProgressDlg();
+            progressDlg.Owner = OwnerWindow;
             try
             {
                 this.Cursor = Cursors.Wait;

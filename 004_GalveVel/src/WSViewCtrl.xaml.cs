@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Xceed.Wpf.Toolkit;
 
-using CytaTix;
 #endregion Using
 
 namespace GalveVel {

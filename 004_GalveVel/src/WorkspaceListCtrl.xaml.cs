@@ -457,7 +457,7 @@ namespace GalveVel
 
             // Sorting in case view comes from the case manager; the menu checks above only mirror
             // SortBy.
-            List <BelraTec.CaseScan> theScans = CaseMgr.GetScansForCase(CaseID, SortBy);
+            List <BelraTec.CaseScan> theScans = CaseMgr.GetScansForCase(CaseID, (BelraTec.SortByTags)SortBy);
 
             _Workspaces.Clear();
             foreach (BelraTec.CaseScan theScan in theScans)
@@ -846,7 +846,7 @@ namespace GalveVel
                 BitmapImage bitmapReplacement = new BitmapImage();
                 bitmapReplacement.BeginInit();
                 // Without a preview file the packaged placeholder image is shown.
-                bitmapReplacement.UriSource = new Uri("/Images/NoImage96.bmp", UriKind.Relative);
+                bitmapReplacement.UriSource = new Uri("pack://application:,,,/GalveVel;component/Images/NoImage96.bmp");
                 bitmapReplacement.EndInit();
                 img.Source = bitmapReplacement;
             }

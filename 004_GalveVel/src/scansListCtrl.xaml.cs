@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using BelraTec;
 using System.Collections.ObjectModel;
-using WPFLocalizeExtension.Engine;
 
 
 namespace GalveVel
@@ -150,7 +149,7 @@ namespace GalveVel
 
                 // Needs SetViewerCtrl to have been called first whenever ShowSlideView is true,
                 // since _Viewer is used unguarded.
-                wsView.WsView = _Viewer.SolveDex;
+                wsView.WsView = _Viewer.OIViewCtrl;
                 wsView.AllowNavigation = false;
                 wsView.ContentSet = true;
                 wsView.LoadWorkspace(ws.Filename);

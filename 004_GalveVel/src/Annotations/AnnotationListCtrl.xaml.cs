@@ -31,11 +31,26 @@ namespace GalveVel.Annotations
             }
         }
         /// <summary>
-        /// Rebuilt in place by UpdateGUI; it is never assigned in the code shown, so the list must
-        /// be created before the first UpdateGUI call.
+        /// Created by the constructor and rebuilt in place by UpdateGUI.
         /// </summary>
         List<AnnotationObject> Annotations;
         #endregion  // End of Private Member Variables
+
+        #region Constructor
+        public AnnotationListCtrl(WSViewCtrl viewer)
+        {
+            InitializeComponent();
+
+            _WsView = viewer;
+            Annotations = new List<AnnotationObject>();
+
+            NorvoLin.AnnotationObjSelected += NorvoLin_AnnotationObjSelected;
+            NorvoLin.AnnotationObjChanged += NorvoLin_AnnotationObjChanged;
+            NorvoLin.AnnotationObjAdded += NorvoLin_AnnotationObjAdded;
+            _WsView.AnnotationPropsChanged += _WsView_AnnotationPropsChanged;
+            dgAnn.CellEditEnding += dgAnn_CellEditEnding;
+        }
+        #endregion  // End of Constructor
 
         #region Event Handlers
         private void _WsView_AnnotationPropsChanged(Object sender, RoutedEventArgs e)

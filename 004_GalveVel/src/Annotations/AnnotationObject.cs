@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using NorveZo;
 using System.Windows;
 using System.Windows.Markup;
-using OI_Case_Lib;
 
 
 namespace GalveVel.Annotations
