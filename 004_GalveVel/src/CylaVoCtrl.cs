@@ -182,7 +182,56 @@ namespace GalveVel
         }
 
         public Settings _Settings;
-        
+
+        //------------------------------------------------------------------
+        public CylaVoCtrl()
+        {
+            InitializeComponent();
+
+            // The lists read scan areas through the hidden default viewer.
+            _WsList = new WorkspaceListCtrl();
+            _WsList.LoadRequest += new RoutedEventHandler(_WsList_LoadRequest);
+            _WsList.InputFolderChanged += new RoutedEventHandler(_WsList_InputFolderChanged);
+            _WsList.SetViewerCtrl(_Viewer.OIViewCtrl);
+
+            _CaseList = new CaseViewListCtrl();
+            _CaseList.WsList.LoadRequest += new RoutedEventHandler(_WsList_LoadRequest);
+            _CaseList.WsList.SetViewerCtrl(_Viewer.OIViewCtrl);
+
+            _Viewer.WorkspaceLoaded += new RoutedEventHandler(_Viewer_WorkspaceLoaded);
+
+            _timerLoad = new DispatcherTimer();
+            _timerLoad.Tick += new EventHandler(_timerLoad_Tick);
+            _timerLoad.Interval = new TimeSpan(0, 0, 0, 0, 100);
+
+            m_timerConvert.Tick += new EventHandler(m_timerConvert_Tick);
+            m_timerConvert.Interval = new TimeSpan(0, 0, 0, 0, 100);
+
+            _WsConverter = new RalreLor.ConversionCntrl();
+            _WsConverter.ConversionComplete += new _IConversionCntrlEvents_ConversionCompleteEventHandler(_WsConverter_ConversionComplete);
+            _WsConverter.ProgressEvent += new _IConversionCntrlEvents_ProgressEventEventHandler(_WsConverter_ProgressEvent);
+
+            m_converterFormat = new ConverterFormatViewModel(_WsConverter);
+            m_converterCompression = new ConverterCompressionViewModel(_WsConverter);
+            m_converterJpegCompression = new ConverterJpegCompressionViewModel(_WsConverter);
+
+            _FileOpErrorList = new List<string>();
+
+            _backgroundCopyAllWs = new System.ComponentModel.BackgroundWorker();
+            _backgroundCopyAllWs.WorkerReportsProgress = true;
+            _backgroundCopyAllWs.WorkerSupportsCancellation = true;
+            _backgroundCopyAllWs.DoWork += new DoWorkEventHandler(_backgroundCopyAllWs_DoWork);
+            _backgroundCopyAllWs.ProgressChanged += new ProgressChangedEventHandler(_backgroundCopyAllWs_ProgressChanged);
+            _backgroundCopyAllWs.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_backgroundCopyAllWs_RunWorkerCompleted);
+
+            _backgroundDeleteAll = new System.ComponentModel.BackgroundWorker();
+            _backgroundDeleteAll.WorkerReportsProgress = true;
+            _backgroundDeleteAll.WorkerSupportsCancellation = true;
+            _backgroundDeleteAll.DoWork += new DoWorkEventHandler(_backgroundDeleteAll_DoWork);
+            _backgroundDeleteAll.ProgressChanged += new ProgressChangedEventHandler(_backgroundDeleteAll_ProgressChanged);
+            _backgroundDeleteAll.RunWorkerCompleted += new RunWorkerCompletedEventHandler(_backgroundDeleteAll_RunWorkerCompleted);
+        }
+
         //------------------------------------------------------------------
         //------------------------------------------------------------------
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -221,6 +270,17 @@ namespace GalveVel
             OverlapFactor = _Settings.OverlapFactor;
             ZoomWheelReversed = _Settings.ZoomWheelReversed;
             MaximumZoom = _Settings.MaximumZoom;
+
+            _WsList.InputFolder = _Settings.InputFolder;
+            _WsList.UpdateMRU(_Settings.MRU);
+
+            // The view models show the converter's values, so they read them again.
+            _WsConverter.FormatType = (oiFormat)_Settings.ConversionFormat;
+            _WsConverter.CompressionType = (oiCompression)_Settings.CompressionType;
+            _WsConverter.JPEGCompression = _Settings.CompressionQuality;
+            m_converterFormat.SetExistingFormat();
+            m_converterCompression.SetExistingCompression();
+            m_converterJpegCompression.SetExistingJpegValue();
         }
 
         /// <summary>
