@@ -132,6 +132,8 @@ namespace GalveVel
                 // _Settings.PanReversed.
                 if (_Viewer!= null)
                     _Viewer.PanReversed = _Settings.PanReversed;
+                foreach (WSViewCtrl wsv in WSViewers)
+                    wsv.PanReversed = _Settings.PanReversed;
             }
         }
         public bool ZoomWheelReversed
@@ -148,6 +150,8 @@ namespace GalveVel
 
                 if (_Viewer != null)
                     _Viewer.ZoomWheelReversed = _Settings.ZoomWheelReversed;
+                foreach (WSViewCtrl wsv in WSViewers)
+                    wsv.ZoomWheelReversed = _Settings.ZoomWheelReversed;
             }
         }
         public double MaximumZoom
@@ -396,13 +400,14 @@ namespace GalveVel
         {
             // Space toggles the controls. Hidden controls mean fullscreen, so the fullscreen
             // button is checked before the request is raised, and the request reads that state.
-            _Viewer.ControlsVisible = !_Viewer.ControlsVisible;
+            WSViewCtrl viewer = _ActiveViewer ?? _Viewer;
+            viewer.ControlsVisible = !viewer.ControlsVisible;
 
-            dockMainTools.Visibility = _Viewer.ControlsVisible ? Visibility.Visible : Visibility.Collapsed;
+            dockMainTools.Visibility = viewer.ControlsVisible ? Visibility.Visible : Visibility.Collapsed;
 
-            FireControlsVisibleRequestEvent(_Viewer.ControlsVisible);
+            FireControlsVisibleRequestEvent(viewer.ControlsVisible);
 
-            btnFullscreen.IsChecked = !_Viewer.ControlsVisible;
+            btnFullscreen.IsChecked = !viewer.ControlsVisible;
 
             FireFullscreenRequestEvent();
         }
@@ -604,6 +609,8 @@ namespace GalveVel
             wsv.OwnerWindow = _OwnerWindow;
 
             wsv.MaximumZoom = MaximumZoom;
+            wsv.PanReversed = PanReversed;
+            wsv.ZoomWheelReversed = ZoomWheelReversed;
             wsv.WorkspaceLoaded += new RoutedEventHandler(view_WorkspaceLoaded);
 
             WSViewers.Add(wsv);
@@ -730,6 +737,8 @@ namespace GalveVel
             ti.Content = null;
 
             // Remove from collections
+            if (WSViewers[index] == _ActiveViewer)
+                _ActiveViewer = null;
             WSViewers.RemoveAt(index);
             tabViews.Items.Remove(ti);
         }
@@ -754,6 +763,8 @@ namespace GalveVel
         public void SelectView(int Index)
         {
             tabViews.SelectedIndex = Index;
+            // The keys act on the viewer of the tab on screen.
+            _ActiveViewer = (Index >= 0 && Index < WSViewers.Count) ? WSViewers[Index] : null;
         }
 
         private void WsTab_SelectRequest(object sender, RoutedEventArgs e)
@@ -841,6 +852,7 @@ namespace GalveVel
                 // The layout pass runs first so the list has its real size when it refreshes.
                 if ((ViewStyle == ViewStyles.ViewStyleFolder))
                 {
+                    gridCases.Visibility = Visibility.Collapsed;
                     _CaseList.Visibility = Visibility.Collapsed;
                     _WsList.Visibility = Visibility.Visible;
 
@@ -848,6 +860,8 @@ namespace GalveVel
                 }
                 else
                 {
+                    gridLoad.Visibility = Visibility.Collapsed;
+                    gridCases.Visibility = Visibility.Visible;
                     _WsList.Visibility = Visibility.Collapsed;
                     _CaseList.Visibility = Visibility.Visible;
                     _CaseList.UpdateCaseList();
@@ -856,6 +870,7 @@ namespace GalveVel
             else
             {
                 gridLoad.Visibility = Visibility.Collapsed;
+                gridCases.Visibility = Visibility.Collapsed;
             }
             UpdateOpenTool();
         }
@@ -1042,7 +1057,7 @@ namespace GalveVel
         }
         /// <summary>
         /// Needs a case manager, otherwise returns false without showing anything. "Current scan"
-        /// means the workspace in _Viewer. Any other choice converts every workspace file the case
+        /// means the workspace on screen. Any other choice converts every workspace file the case
         /// manager lists for the chosen case. An empty list shows no progress window.
         /// </summary>
         public bool ShowCaseConversionDialog()
@@ -1056,8 +1071,11 @@ namespace GalveVel
             // Show ExportWin and take action based on user selections 
             ExportWin winExport = new ExportWin(this);
             
-            string SelectedWsPath = _Viewer.WsPath;
+            WSViewCtrl viewer = _ActiveViewer ?? _Viewer;
+            string SelectedWsPath = viewer.WsPath;
 
+            // The case of the workspace on screen; ExportWin reads it from the case manager.
+            CaseMgr.ActiveCaseID = viewer.CaseID;
             winExport.CaseID = CaseMgr.ActiveCaseID;
             winExport.CurrntWsPath = SelectedWsPath;
 
@@ -1100,25 +1118,16 @@ namespace GalveVel
             return bReturn;
         }
         /// <summary>
-        /// This overload only sets the displayed count. The conversion runs from whatever list and
-        /// destination _ConversionInfo already holds. A null or empty list does nothing.
+        /// Converts the list in the given format into the case's output folder, through the same
+        /// chain as the folder overload. A null or empty list does nothing.
         /// </summary>
         public void StartWorkspaceConversion(List<string> WsList, string CaseID, RalreLor.oiFormat OutputFormat )
         {
             if (WsList == null) return;
             if (WsList.Count < 1) return;
 
-            // Convert in a worker!
-            ConvertCount = WsList.Count;
-
-            try
-            {
-                StartConvertWorkspaces();
-            }
-            catch (Exception ex)
-            {
-                System.Windows.MessageBox.Show("Error: " + ex.ToString(), "Copy Workspace Error", MessageBoxButton.OK);
-            }
+            _WsConverter.FormatType = OutputFormat;
+            StartWorkspaceConversion(WsList, CaseMgr.ValidateCaseOutputFolder(CaseID));
         }
         /// <summary>
         /// Fills _ConversionInfo so the chain in StartConvertWorkspaces and the completion callback
@@ -1144,6 +1153,7 @@ namespace GalveVel
             _ConversionInfo.DestFolder = DestFolder;
             _ConversionInfo.ConversionsRequested = WsList.Count;
             _ConversionInfo.ConversionsCompleted = 0;
+            _ConversionInfo.Aborted = false;
 
             // Convert in a worker!
             ConvertCount = WsList.Count;
@@ -1270,7 +1280,7 @@ namespace GalveVel
         public void ShowPathInExplorer(string path)
         {
             if (Directory.Exists(path))
-                Process.Start(path);
+                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
         }
         
         /// <summary>
@@ -1285,7 +1295,7 @@ namespace GalveVel
 			_ConversionInfo.ConversionsCompleted++;
 
 			// Continue with any remaining conversions
-			if (_ConversionInfo.WsList.Count > 1)
+			if (_ConversionInfo.WsList.Count > 1 && !_ConversionInfo.Aborted)
 			{
 				// Remove first item
 				_ConversionInfo.WsList.RemoveAt(0);
@@ -1635,8 +1645,17 @@ namespace GalveVel
             // Check cancel request
             if (_ExportProgress != null && _ExportProgress.CancelRequested)
             {
-                // Stops the enumeration for the file export loop
-                _WsConverter.Abort();
+                // Stops the copy, move or delete worker that runs, otherwise the conversion and
+                // the chain after it
+                if (_backgroundCopyAllWs.IsBusy)
+                    _backgroundCopyAllWs.CancelAsync();
+                else if (_backgroundDeleteAll.IsBusy)
+                    _backgroundDeleteAll.CancelAsync();
+                else
+                {
+                    _ConversionInfo.Aborted = true;
+                    _WsConverter.Abort();
+                }
             }
         }
 
@@ -1651,7 +1670,7 @@ namespace GalveVel
 			_ExportProgress = null;
 
 			if (Directory.Exists(LastExportPath))
-				Process.Start(LastExportPath);
+				Process.Start(new ProcessStartInfo(LastExportPath) { UseShellExecute = true });
         }
 
         /// <summary>
@@ -1735,8 +1754,11 @@ namespace GalveVel
             // Show ExportWin and take action based on user selections 
             ExportWin winExport = new ExportWin(this);
 
-            string SelectedWsPath = _Viewer.WsPath;
+            WSViewCtrl viewer = _ActiveViewer ?? _Viewer;
+            string SelectedWsPath = viewer.WsPath;
 
+            // The case of the workspace on screen; ExportWin reads it from the case manager.
+            CaseMgr.ActiveCaseID = viewer.CaseID;
             winExport.CaseID = CaseMgr.ActiveCaseID;
             winExport.CurrntWsPath = SelectedWsPath;
 
@@ -1859,6 +1881,9 @@ namespace GalveVel
                 return 1;  // ERR_DEST_EXISTS = 1
             }
 
+            if (!Directory.Exists(FolderDest))
+                Directory.CreateDirectory(FolderDest);
+
             // File.Move and File.Copy here are outside the try. If they throw, the exception
             // reaches the caller's handler instead of setting bit 2.
             if (ci.DoMoveOp == true)
@@ -1874,9 +1899,6 @@ namespace GalveVel
 
             // Get directory list struct 
             string[] sContents = Directory.GetFiles(FileSource);
-
-            if (!Directory.Exists(FolderDest))
-                Directory.CreateDirectory(FolderDest);
 
             int iDone = 0;
             int iCount = sContents.Count();
@@ -1998,7 +2020,7 @@ namespace GalveVel
                 }
 
                 // Cancel the enumeration of the files - CHANGED this behavior
-                if (_FileOpCancelled == true)
+                if (_FileOpCancelled == true || worker.CancellationPending)
                 {
                     e.Cancel = true;
                     e.Result = iErr;

@@ -38,30 +38,16 @@ namespace GalveVel
         }
 
         /// <summary>
-        /// Combo index order must match this mapping and UpdateGUI's reverse mapping; an unknown
-        /// index maps to Hamamatsu.
+        /// The converter's format, picked in the combo from the formats the converter offers.
         /// </summary>
         public RalreLor.oiFormat OutputFormat
         {
             get
             {
-                switch (this.cboFormat.SelectedIndex)
-                {
-                    case 1: return RalreLor.oiFormat.oi_Aperio;
-                    case 2: return RalreLor.oiFormat.oi_Tiff;
-                    case 3: return RalreLor.oiFormat.oi_BigTiff;
-                    case 4: return RalreLor.oiFormat.oi_SZI;
-                    default: return RalreLor.oiFormat.oi_Hamamatsu;
-                }
-            }
-            // As with ExportAction, the stored value only reaches the combo when UpdateGUI runs.
-            set
-            {
-                _OutputFormat = value;
+                return _Viewer.m_converterFormat.CurrentFormat.Format;
             }
         }
         ExportActions _ExportAction;
-        RalreLor.oiFormat _OutputFormat;
         public string CurrntWsPath;
 
         /// <summary>
@@ -73,7 +59,6 @@ namespace GalveVel
             this.InitializeComponent();
 
             // Defaults apply until callers set the properties before the window loads.
-            _OutputFormat = RalreLor.oiFormat.oi_Aperio;
             _ExportAction = ExportActions.ExportCaseScans;
 
             CaseMgr = viewer.CaseMgr;
@@ -105,16 +90,6 @@ namespace GalveVel
                     break;
             }
 
-            // SET UP FORMAT COMBO
-            switch (_OutputFormat)
-            {
-                case RalreLor.oiFormat.oi_Aperio: this.cboFormat.SelectedIndex = 1; break;
-                case RalreLor.oiFormat.oi_Tiff: this.cboFormat.SelectedIndex = 2; break;
-                case RalreLor.oiFormat.oi_BigTiff: this.cboFormat.SelectedIndex = 3; break;
-                case RalreLor.oiFormat.oi_SZI: this.cboFormat.SelectedIndex = 4; break;
-                default: this.cboFormat.SelectedIndex = 0; break;
-            }
-
             // Rebuilds the scan list for the chosen action and case.
             ShowScansToConvert();
         }
@@ -130,6 +105,9 @@ namespace GalveVel
             // Clearing first keeps a repeated Loaded event from adding the list control twice.
             gridScanList.Children.Clear();
             gridScanList.Children.Add(_ScanList);
+
+            // The same format object as the conversion options and the file operations window.
+            cboFormat.DataContext = _Viewer.m_converterFormat;
 
             UpdateGUI();
         }

@@ -29,6 +29,7 @@ namespace GalveVel
         {
             gridList.Children.Clear();
             gridList.Children.Add(_CaseList);
+            _CaseList.CurrentCaseID = CaseID;
             _CaseList.UpdateCaseList();
         }
 

@@ -253,7 +253,7 @@ namespace GalveVel
                     {
                         CompressionQuality = Convert.ToDouble(sValue, CultureInfo.InvariantCulture);
                     }
-                    catch { CompressionQuality = 90; }
+                    catch { CompressionQuality = 0.9; }
                 }
                 sValue = GetSetting(settings, sGrp, "CompressionType");
                 if (sValue.Length > 0)

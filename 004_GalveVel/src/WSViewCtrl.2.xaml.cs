@@ -1061,10 +1061,11 @@ namespace GalveVel
                 this._bmpsrc = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap((IntPtr)_Mapbmp, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 
                 // CreateBitmapSourceFromHBitmap copies the pixels into a managed bitmap, so the
-                // GDI handle can be released here. _Mapbmp still holds the old value afterwards,
-                // so a second Render before the next BitmapChanged passes an already-deleted
+                // GDI handle can be released here. _Mapbmp is cleared with it, so a second Render
+                // before the next BitmapChanged draws nothing new instead of passing a deleted
                 // handle.
                 DeleteObject((IntPtr)_Mapbmp); 
+                _Mapbmp = 0;
                 
                 imgbrush.ImageSource = _bmpsrc;
             }

@@ -54,6 +54,7 @@ namespace GalveVelHost
 
         private void Viewer_HomeRequest(object sender, RoutedEventArgs e)
         {
+            _Viewer.IsLoadListVisible = true;
             _Viewer.ShowWorkspaceList(true);
         }
 

@@ -50,5 +50,18 @@ namespace GalveVel.Tests
             Assert.Equal(20, settings.MaximumZoom);
             Assert.NotEqual("in", settings.InputFolder);
         }
+
+        [Fact]
+        public void NumberThatDoesNotParseFallsBackToItsDefault()
+        {
+            File.WriteAllText(_file, "<Viewer><Settings><Groups><Group Name=\"Conversion\"><Settings>"
+                + "<Setting Parameter=\"CompressionQuality\">high</Setting><Setting Parameter=\"Format\">x</Setting></Settings></Group></Groups></Settings></Viewer>");
+            Settings settings = new Settings();
+
+            Assert.True(settings.LoadSettings(_file));
+            // The quality is a fraction: ConverterJpegCompressionViewModel shows it times 100.
+            Assert.Equal(0.9, settings.CompressionQuality);
+            Assert.Equal(0, settings.ConversionFormat);
+        }
     }
 }
