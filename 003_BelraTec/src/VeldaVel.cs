@@ -27,6 +27,7 @@ namespace BelraTec
             CaseDBFile = GetDefaultCaseDBFilename();
             CaseDeletedDBFile = "GlissCaseDeletedDB";
             AppDomain.CurrentDomain.SetData("DataDirectory", GetDefaultCaseDBPath());
+            Database.SetInitializer(new MigrateDatabaseToLatestVersion<OICaseContext, Migrations.Configuration>(true));
             _sCaseDBLogFilePath = GetDefaultCaseDBPath() + "\\GlissCaseDBLog.txt";
 
             if(File.Exists(_sCaseDBLogFilePath))
