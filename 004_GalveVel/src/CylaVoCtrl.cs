@@ -164,7 +164,7 @@ namespace GalveVel
             set
             {
                 // Clamped to 1 through 10, so 0.5 becomes 1 and 15 becomes 10. The limit is stored
-                // in the inner view, the settings and the viewer.
+                // in the inner view, the settings, the viewer and each open tab.
                 double dVal = value;
 
                 // Make sure in a reasonable range
@@ -181,6 +181,11 @@ namespace GalveVel
                 // 20 = 80.
                 double dMax = dVal * _Viewer.ObjectiveMag;
                 _Viewer.SetMaxMag(dMax);
+                foreach (WSViewCtrl wsv in WSViewers)
+                {
+                    wsv.MaximumZoom = dVal;
+                    wsv.SetMaxMag(dVal * wsv.ObjectiveMag);
+                }
 
             }
         }
@@ -2052,7 +2057,9 @@ namespace GalveVel
 
 			_ExportProgress = null;
 
-            _FileOpResult = (int)e.Result;
+            // Result throws once the worker was cancelled
+            if (!e.Cancelled)
+                _FileOpResult = (int)e.Result;
             _FileOpCancelled = e.Cancelled;
 
             LogFileOpErrors();
@@ -2077,7 +2084,10 @@ namespace GalveVel
             _ExportProgress.SetProgress(0);
             _ExportProgress.SetWsProgress(0, WsList.Count, "");
             _ExportProgress.Show();
+            _ExportProgress.FileOpPrefix = "Deleting";
             _ExportProgress.Visibility = Visibility.Visible;
+
+            ConvertCount = WsList.Count;
 
             // Kick off bkgnd processing of ws list
             WsDeleteInfo WDI = new WsDeleteInfo();

@@ -1854,6 +1854,7 @@ namespace GalveVel
                     // When a drawing finishes, the tool goes back to None so that the next drag
                     // does not start another shape. Text shapes open the properties dialog so
                     // their text can be entered.
+                    WsView.MouseAction = _OIMouseActions.oiMouseNothing;
                     optAnnNone.IsChecked = true; // return to none
                                                  // if text, open properties
                     if (pObj.Type == _oiAnnotationType.oiText)
@@ -1923,7 +1924,7 @@ namespace GalveVel
         public void DeleteAllAnnotations()
         {
             // Only a visible properties dialog is closed before the list is cleared. The cleared
-            // list is not saved here.
+            // list is saved, as after a change.
             if ((_AnnProps != null) && (_AnnProps.Visibility == Visibility.Visible))
             {
                 _AnnProps.Close();
@@ -1932,6 +1933,7 @@ namespace GalveVel
             // The removal goes through the live viewer collection, then the view is redrawn.
             OIViewCtrl.OIAnnotationObjs.Clear();
             OIViewCtrl.RefreshView();
+            SaveAnnotations();
         }
 
         private void WsView_AnnotationObjChanged(OIAnnotationObj pObj)
@@ -2258,6 +2260,7 @@ namespace GalveVel
             WsView.OIAnnotationObjs.RemoveOIAnnotationObj(_AnnCurrent);
             WsView.EnableAnnotationEditing = bEnabled;
             WsView.RefreshView();
+            SaveAnnotations();
         }
 
         private void sliZoom_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)

@@ -1182,6 +1182,16 @@ namespace GalveVel
 
             UpdateWorkspaceList();
 
+            // Watch the chosen folder, as BrowseForFolder does; a folder that is gone keeps the old
+            // watch.
+            try
+            {
+                _PathWatcher.Path = m_strPath;
+                _PathWatcher.EnableRaisingEvents = true;
+            }
+            catch (Exception)
+            {
+            }
 
             FireInputFolderChangedEvent(sPath);
 

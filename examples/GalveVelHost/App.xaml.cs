@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Threading;
 
 namespace GalveVelHost
 {
@@ -6,7 +8,12 @@ namespace GalveVelHost
     {
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            new MainWindow().Show();
+            MainWindow window = new MainWindow();
+            // WPF raises no Unloaded once shutdown has begun, and the control saves its settings
+            // in Unloaded. Closing the window queues that Unloaded at Loaded priority, so the
+            // shutdown is queued below it.
+            window.Closed += (s, a) => Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(Shutdown));
+            window.Show();
         }
     }
 }

@@ -78,6 +78,7 @@ namespace GalveVel.Annotations
                         _WsView.OIViewCtrl.OIAnnotationObjs[indx+1].Text = textbox.Text;
                         // Redraw so the new label shows on the slide straight away.
                         _WsView.OIViewCtrl.RefreshView();
+                        _WsView.SaveAnnotations();
                     }
                     else if (bindingPath == "UserText")
                     {
@@ -85,6 +86,7 @@ namespace GalveVel.Annotations
                         TextBox textbox = e.EditingElement as TextBox;
                         _WsView.OIViewCtrl.OIAnnotationObjs[indx + 1].UserText = textbox.Text;
                         _WsView.OIViewCtrl.RefreshView();
+                        _WsView.SaveAnnotations();
                     }
                 }
             }
@@ -306,6 +308,7 @@ namespace GalveVel.Annotations
             {
             }
             _WsView.OIViewCtrl.RefreshView();
+            _WsView.SaveAnnotations();
             UpdateGUI();
         }
 
