@@ -1849,8 +1849,9 @@ namespace GalveVel
             // Convert in a worker!
             ConvertCount = WsList.Count;
 
-            // init error list
+            // init error list, and the cancel flag that an earlier cancelled copy left set
             _FileOpErrorList.Clear();
+            _FileOpCancelled = false;
 
             // Kick off bkgnd processing of ws list
             _backgroundCopyAllWs.RunWorkerAsync(ci);
