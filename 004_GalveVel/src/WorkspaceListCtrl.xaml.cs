@@ -982,17 +982,7 @@ namespace GalveVel
                 }
 
                 // tell the watcher to monitor the changed directory. Wrap this incase the user changes directories before they can select the new one; that raises a watcher exception
-                try
-                {
-                    // Setting Path throws if the folder is no longer there, so the error is caught
-                    // and the watcher keeps its old state.
-                    _PathWatcher.Path = m_strPath;
-                    _PathWatcher.EnableRaisingEvents = true;
-                }
-                catch(Exception Ex)
-                {
-
-                }
+                WatchInputFolder();
 
                 return true;
             }
@@ -1182,20 +1172,27 @@ namespace GalveVel
 
             UpdateWorkspaceList();
 
-            // Watch the chosen folder, as BrowseForFolder does; a folder that is gone keeps the old
-            // watch.
+            // Watch the chosen folder, as BrowseForFolder does.
+            WatchInputFolder();
+
+            FireInputFolderChangedEvent(sPath);
+
+        }   // end mi_Click()
+
+        //-----------------------------------------------------
+        private void WatchInputFolder()
+        {
             try
             {
+                // Setting Path throws if the folder is no longer there, so the error is caught
+                // and the watcher keeps its old state.
                 _PathWatcher.Path = m_strPath;
                 _PathWatcher.EnableRaisingEvents = true;
             }
             catch (Exception)
             {
             }
-
-            FireInputFolderChangedEvent(sPath);
-
-        }   // end mi_Click()
+        }
 
 
         //-----------------------------------------------

@@ -89,35 +89,25 @@ namespace SqliteEF6
 
         public override TypeUsage GetEdmType(TypeUsage storeType)
         {
-            int? maxLength = MaxLength(storeType);
             switch (storeType.EdmType.Name)
             {
-                case "integer": return TypeUsage.CreateDefaultTypeUsage(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Int32));
-                case "text":
-                    PrimitiveType edmString = PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.String);
-                    return maxLength.HasValue ? TypeUsage.CreateStringTypeUsage(edmString, true, false, maxLength.Value) : TypeUsage.CreateStringTypeUsage(edmString, true, false);
-                case "blob":
-                    PrimitiveType edmBinary = PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Binary);
-                    return maxLength.HasValue ? TypeUsage.CreateBinaryTypeUsage(edmBinary, false, maxLength.Value) : TypeUsage.CreateBinaryTypeUsage(edmBinary, false);
-                case "datetime": return TypeUsage.CreateDateTimeTypeUsage(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.DateTime), null);
+                case "integer": return Sized(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Int32), storeType);
+                case "text": return Sized(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.String), storeType);
+                case "blob": return Sized(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.Binary), storeType);
+                case "datetime": return Sized(PrimitiveType.GetEdmPrimitiveType(PrimitiveTypeKind.DateTime), storeType);
             }
             throw new NotSupportedException("Store type " + storeType.EdmType.Name);
         }
 
         public override TypeUsage GetStoreType(TypeUsage edmType)
         {
-            int? maxLength = MaxLength(edmType);
             PrimitiveTypeKind kind = ((PrimitiveType)edmType.EdmType).PrimitiveTypeKind;
             switch (kind)
             {
-                case PrimitiveTypeKind.Int32: return TypeUsage.CreateDefaultTypeUsage(StoreTypeNameToStorePrimitiveType["integer"]);
-                case PrimitiveTypeKind.String:
-                    PrimitiveType text = StoreTypeNameToStorePrimitiveType["text"];
-                    return maxLength.HasValue ? TypeUsage.CreateStringTypeUsage(text, true, false, maxLength.Value) : TypeUsage.CreateStringTypeUsage(text, true, false);
-                case PrimitiveTypeKind.Binary:
-                    PrimitiveType blob = StoreTypeNameToStorePrimitiveType["blob"];
-                    return maxLength.HasValue ? TypeUsage.CreateBinaryTypeUsage(blob, false, maxLength.Value) : TypeUsage.CreateBinaryTypeUsage(blob, false);
-                case PrimitiveTypeKind.DateTime: return TypeUsage.CreateDateTimeTypeUsage(StoreTypeNameToStorePrimitiveType["datetime"], null);
+                case PrimitiveTypeKind.Int32: return Sized(StoreTypeNameToStorePrimitiveType["integer"], edmType);
+                case PrimitiveTypeKind.String: return Sized(StoreTypeNameToStorePrimitiveType["text"], edmType);
+                case PrimitiveTypeKind.Binary: return Sized(StoreTypeNameToStorePrimitiveType["blob"], edmType);
+                case PrimitiveTypeKind.DateTime: return Sized(StoreTypeNameToStorePrimitiveType["datetime"], edmType);
             }
             throw new NotSupportedException("Type " + kind);
         }
@@ -127,12 +117,25 @@ namespace SqliteEF6
             throw new NotSupportedException(informationType);
         }
 
-        private static int? MaxLength(TypeUsage type)
+        /// <summary>
+        /// The type with the other side's MaxLength; strings are Unicode and not fixed-length.
+        /// </summary>
+        private static TypeUsage Sized(PrimitiveType type, TypeUsage from)
         {
             Facet facet;
-            if (type.Facets.TryGetValue("MaxLength", false, out facet) && !facet.IsUnbounded && facet.Value != null)
-                return (int)facet.Value;
-            return null;
+            int? maxLength = null;
+            if (from.Facets.TryGetValue("MaxLength", false, out facet) && !facet.IsUnbounded && facet.Value != null)
+                maxLength = (int)facet.Value;
+            switch (type.PrimitiveTypeKind)
+            {
+                case PrimitiveTypeKind.String:
+                    return maxLength.HasValue ? TypeUsage.CreateStringTypeUsage(type, true, false, maxLength.Value) : TypeUsage.CreateStringTypeUsage(type, true, false);
+                case PrimitiveTypeKind.Binary:
+                    return maxLength.HasValue ? TypeUsage.CreateBinaryTypeUsage(type, false, maxLength.Value) : TypeUsage.CreateBinaryTypeUsage(type, false);
+                case PrimitiveTypeKind.DateTime:
+                    return TypeUsage.CreateDateTimeTypeUsage(type, null);
+            }
+            return TypeUsage.CreateDefaultTypeUsage(type);
         }
     }
 
