@@ -258,8 +258,9 @@ namespace GalveVel
             IsLoadListVisible = false;
 
             // Keys are taken from the host window so stepping and Space work wherever focus is
-            // within it. Each load adds another handler.
+            // within it. The handler is removed first, so a second load does not add it twice.
             Window win = Window.GetWindow(this);
+            win.KeyDown -= Win_KeyDown;
             win.KeyDown += new System.Windows.Input.KeyEventHandler(Win_KeyDown);
 
             // _Settings must be set before the control loads; ApplySettings reads it without a
@@ -580,8 +581,9 @@ namespace GalveVel
                     {
                         _ActiveViewer.LoadWorkspace(sSws);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        System.Windows.MessageBox.Show("Error: " + ex.ToString(), "Load Workspace Error", MessageBoxButton.OK);
                     }
                 }
             }
@@ -1974,8 +1976,8 @@ namespace GalveVel
 
         /// <summary>
         /// Runs on the worker thread. It walks the list and hands each workspace to CopyWorkspace
-        /// with the shared destination and the move flag. iErr holds only the latest workspace's
-        /// result.
+        /// with the shared destination and the move flag. iErr gathers every workspace's error
+        /// bits, and an exception makes it -1.
         /// </summary>
         private void _backgroundCopyAllWs_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
@@ -2016,7 +2018,7 @@ namespace GalveVel
                 // Suppress errors
                 try
                 {
-                    iErr = CopyWorkspace(sci, worker);
+                    iErr |= CopyWorkspace(sci, worker);
                 }
                 catch (Exception ex)
                 {
@@ -2035,7 +2037,7 @@ namespace GalveVel
 
             }
             //-- done --
-            e.Result = 0;
+            e.Result = iErr;
         }
 
         private void _backgroundCopyAllWs_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)

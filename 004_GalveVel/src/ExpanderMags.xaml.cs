@@ -128,8 +128,8 @@ namespace GalveVel {
         #region MagListEvents
         public void SetMaxMag(double MaxMag) 
         {
-            // The list is rebuilt even if the value is unchanged, so each call selects Fit and
-            // raises MagSelected.
+            // The list is rebuilt even if the value is unchanged. Nothing is selected, so
+            // MagSelected is not raised and the view keeps its zoom.
             MaximumMag = MaxMag; // get potentially new max mag
             PopulateVirtualMags(false);
          } // SetMaxMag 
@@ -207,9 +207,10 @@ namespace GalveVel {
                     listMags.Items.Add(panel);
                 } // if mag okay
             } // foreach
-            // Setting index 0 raises SelectionChanged, so every repopulate announces Fit and
-            // collapses the expander. The DoSelect argument does not change this.
-            listMags.SelectedIndex = 0;
+            // Setting index 0 raises SelectionChanged, so a repopulate with DoSelect announces Fit
+            // and collapses the expander.
+            if (DoSelect)
+                listMags.SelectedIndex = 0;
         } // PopulateVirtualMags
 
         /// <summary>

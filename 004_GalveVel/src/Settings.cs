@@ -280,18 +280,14 @@ namespace GalveVel
         /// <returns>if sucessfully saved return TRUE; else FALSE.</returns>
         public bool SaveSettings(string sFile = null)
         {
-            // The same fallback as in LoadSettings: a save to a path that does not exist yet goes
-            // to the default file instead of creating that path.
+            // A null or empty path saves to the default file; any other path is written, and
+            // created if it does not exist yet.
             string sFilePath = "";
             if (sFile == null)
             {
                 sFilePath = GetDefaultSettingsFilename();
             }
             else if (sFile.Length == 0)
-            {
-                sFilePath = GetDefaultSettingsFilename();
-            }
-            else if (!File.Exists(sFile))
             {
                 sFilePath = GetDefaultSettingsFilename();
             }
@@ -314,7 +310,7 @@ namespace GalveVel
                 }
                 else
                 {
-                    // Save fails through the catch if the default folder does not exist, because
+                    // Save fails through the catch if the file's folder does not exist, because
                     // doc.Save does not create directories.
                     doc = new XDocument();
                     node = new XElement("Viewer", new XElement("Version", "1.0.0.0"));

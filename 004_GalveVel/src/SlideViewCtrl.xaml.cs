@@ -347,8 +347,10 @@ namespace GalveVel
                 Point p = e.GetPosition(gridSlide);
                 Point ImageP = new Point(p.X, p.Y);
                 // Pointer positions are relative to the grid and must lose the letterbox offset
-                // before the stage mapping, which expects bitmap pixels.
-                ConvertScreenToImagePos(p.X, p.Y, ref ImageP);
+                // before the stage mapping, which expects bitmap pixels. Without a laid-out
+                // bitmap there is nothing to map to.
+                if (!ConvertScreenToImagePos(p.X, p.Y, ref ImageP))
+                    return;
 
                 bool bValidCoordinates = ImageToStageX(ImageP.X, out dXstage);
                 if (!bValidCoordinates)
@@ -419,7 +421,8 @@ namespace GalveVel
 
                 Point p = e.GetPosition(gridSlide);
                 Point ImageP = new Point(p.X, p.Y);
-                ConvertScreenToImagePos(p.X, p.Y, ref ImageP);
+                if (!ConvertScreenToImagePos(p.X, p.Y, ref ImageP))
+                    return;
 
                 bool bValidCoordinates = ImageToStageX(ImageP.X, out dXstage);
                 if (!bValidCoordinates)
@@ -562,10 +565,10 @@ namespace GalveVel
                     }
 
                     ScanAreas.Add(rectArea);
-                    // ScanAreas[i] relies on each add lining up with i. After an iteration fails
-                    // and is swallowed, later indices point one slot off.
-                    ScanAreas[i].Visibility = Visibility.Visible;
-                    gridSlide.Children.Add(ScanAreas[i]);
+                    // The new rectangle is shown, not ScanAreas[i]: after an iteration fails and is
+                    // swallowed, the list is shorter than i.
+                    rectArea.Visibility = Visibility.Visible;
+                    gridSlide.Children.Add(rectArea);
                 }
 
                 catch (Exception)
@@ -713,7 +716,12 @@ namespace GalveVel
             }
             catch (Exception e)
             {
-
+                // A file that does not decode leaves no overview, so the previous scan's image
+                // and size are not mapped with this scan's calibration.
+                m_imageSlide.Source = null;
+                imgbrush.ImageSource = null;
+                m_sizeBitmap = new Size();
+                m_sSlideFile = "";
             }
 
 

@@ -2096,7 +2096,9 @@ namespace GalveVel
                     this.lineJoy.Y1 = ytip;
                     this.lineJoy.Y2 = ypre;
 
-                    this.elliBase.Margin = new Thickness((double)endx, (double)endy, 0, 0);
+                    // Centred on the end point. Width is used because the overlay may not have
+                    // been laid out yet, which leaves ActualWidth at 0.
+                    this.elliBase.Margin = new Thickness(endx - elliBase.Width/2, endy - elliBase.Height/2, 0, 0);
                 }
                 else
                 {
@@ -2142,8 +2144,7 @@ namespace GalveVel
                     this.lineJoy.Y1 = ytip;
                     this.lineJoy.Y2 = ypre;
 
-                    // While scrolling continues, the base circle is centred on the end point. On
-                    // the first event it is placed by its top-left corner instead.
+                    // While scrolling continues, the base circle stays centred on the end point.
                     this.elliBase.Margin = new Thickness(endx - elliBase.ActualWidth/2, endy-elliBase.ActualHeight/2, 0, 0);
                 }
                 else

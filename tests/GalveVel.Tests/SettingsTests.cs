@@ -17,11 +17,11 @@ namespace GalveVel.Tests
         [Fact]
         public void SavedSettingsLoadBack()
         {
-            // SaveSettings writes only to a file that exists; elsewhere it goes to the default file.
-            File.WriteAllText(_file, "<Viewer />");
+            // The file does not exist yet: the save creates it.
             Settings saved = new Settings { PanReversed = true, MaximumZoom = 40, InputFolder = "in", OutputFolder = "out", CompressionQuality = 0.75, CompressionType = 0, ConversionFormat = 3 };
             saved.UpdateMRU(new System.Collections.Generic.List<string> { "a", "b" });
             Assert.True(saved.SaveSettings(_file));
+            Assert.True(File.Exists(_file));
 
             Settings loaded = new Settings();
             Assert.True(loaded.LoadSettings(_file));

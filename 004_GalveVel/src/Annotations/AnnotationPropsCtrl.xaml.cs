@@ -680,7 +680,11 @@ namespace GalveVel.Annotations
                 labelFont.Content = CurrentAnnObj.FontFamily + ", Size =" + CurrentAnnObj.FontSize.ToString(System.Globalization.CultureInfo.CurrentCulture);
 
                 Viewer.OIViewCtrl.RefreshView();
+                // Only the chosen font is the dialog's own; a cancelled dialog holds the shared
+                // default font, which must stay.
+                frm.Font.Dispose();
             }
+            frm.Dispose();
         }
     }
 }
