@@ -592,8 +592,8 @@ namespace BelraTec
                             db.Cases.Remove(c);
                         }
 
-                        // A failed archive save is logged but does not stop the main save, so the
-                        // result reflects only the main database.
+                        // A failed archive save is logged and stops the delete, so the case and its
+                        // scans stay in the main database rather than being lost.
                         try
                         {
                             dbd.SaveChanges();
@@ -601,11 +601,12 @@ namespace BelraTec
                         catch (Exception ex)
                         {
                             LogError(ex.ToString());
+                            return false;
                         }
                     }
 
-                    // Returns false only when the main save fails; a case ID with no rows saves
-                    // nothing and still returns true.
+                    // Returns false when either save fails; a case ID with no rows saves nothing
+                    // and still returns true.
                     try
                     {
                         db.SaveChanges();
@@ -629,8 +630,8 @@ namespace BelraTec
         /// <summary>
         /// Archives the scans with the given IDs in one case. Each ID gets its own archive context
         /// and its own pair of saves, archive first, so IDs handled before a failure stay moved.
-        /// Save failures are logged, not returned; true is returned unless the query itself throws.
-        /// An empty list does nothing and returns true.
+        /// A failed save is logged and ends the loop with false; the scans of that ID stay in the
+        /// main database. An empty list does nothing and returns true.
         /// </summary>
         public bool DeleteScans(List<string> ScanIDs, string CaseID)
         {
@@ -665,6 +666,7 @@ namespace BelraTec
                             catch (Exception ex1)
                             {
                                 LogError(ex1.ToString());
+                                return false;
                             }
                         }
 
@@ -675,6 +677,7 @@ namespace BelraTec
                         catch (Exception ex)
                         {
                             LogError(ex.ToString());
+                            return false;
                         }
                     }
 
