@@ -1,5 +1,0 @@
-namespace GalveVel
-{
-    using System.Windows;
-    using System.Windows.Controls;
-}
