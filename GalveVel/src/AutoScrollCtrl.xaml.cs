@@ -53,7 +53,7 @@ namespace GalveVel
             Point gStartPoint = new Point(0.5, 0.0);
             Point gEndPoint = new Point(0.5, 1.0);
             GradientStop gBlack = new GradientStop(Colors.Black, 0.0);
-            GradientStop gBlue = new GradientStop(Color.FromArgb((byte)255, (byte)67, (byte)183, (byte)249), 1.0);
+            GradientStop gBlue = new GradientStop(Color.FromArgb(255, 67, 183, 249), 1.0);
             GradientStopCollection gCollection = new GradientStopCollection();
             gCollection.Add(gBlack);
             gCollection.Add(gBlue);
@@ -61,15 +61,15 @@ namespace GalveVel
 
             // Draw L at corners of control
             // TOP LEFT
-            double Wdouble = 16;
+            double dMarkLength = 16;
             // At load a control not yet laid out has zero size, so all four corner marks would
             // fall on the top-left corner.
             double H = this.ActualHeight;
             double W = this.ActualWidth;
             pTL.Points = new PointCollection();
-            pTL.Points.Add(new Point(0.0, Wdouble));
+            pTL.Points.Add(new Point(0.0, dMarkLength));
             pTL.Points.Add(new Point(0.0, 0.0));
-            pTL.Points.Add(new Point(Wdouble, 0.0));
+            pTL.Points.Add(new Point(dMarkLength, 0.0));
             pTL.Stroke = Brushes.Blue;
             pTL.StrokeThickness = 2.0;
             pTL.Opacity = 0.7;
@@ -77,25 +77,25 @@ namespace GalveVel
             pBL.Points = new PointCollection();
             // Bottom marks span from H - 16 up to H, e.g. H = 300 draws the vertical stroke from y
             // = 284 to y = 300.
-            pBL.Points.Add(new Point(0.0, H - Wdouble));
+            pBL.Points.Add(new Point(0.0, H - dMarkLength));
             pBL.Points.Add(new Point(0.0, H));
-            pBL.Points.Add(new Point(Wdouble, H));
+            pBL.Points.Add(new Point(dMarkLength, H));
             pBL.Stroke = Brushes.Blue;
             pBL.StrokeThickness = 2.0;
             pBL.Opacity = 0.7;
             // TOP RIGHT
             pTR.Points = new PointCollection();
-            pTR.Points.Add(new Point(W, Wdouble));
+            pTR.Points.Add(new Point(W, dMarkLength));
             pTR.Points.Add(new Point(W, 0.0));
-            pTR.Points.Add(new Point(W - Wdouble, 0.0));
+            pTR.Points.Add(new Point(W - dMarkLength, 0.0));
             pTR.Stroke = Brushes.Blue;
             pTR.StrokeThickness = 2.0;
             pTR.Opacity = 0.7;
             // BOTTOM RIGHT
             pBR.Points = new PointCollection();
-            pBR.Points.Add(new Point(W, H - Wdouble));
+            pBR.Points.Add(new Point(W, H - dMarkLength));
             pBR.Points.Add(new Point(W, H));
-            pBR.Points.Add(new Point(W - Wdouble, H));
+            pBR.Points.Add(new Point(W - dMarkLength, H));
             pBR.Stroke = Brushes.Blue;
             pBR.StrokeThickness = 2.0;
             pBR.Opacity = 0.7;

@@ -24,12 +24,12 @@ namespace GalveVel
         {
             XElement group;
             XElement setting;
-            int num;
+            int iMatches;
 
             try
             {
-                num = (from e in root.Elements("Group") where e.Attribute("Name").Value.Equals(sGroupName) select e).Count();
-                if (num < 1)
+                iMatches = (from e in root.Elements("Group") where e.Attribute("Name").Value.Equals(sGroupName) select e).Count();
+                if (iMatches < 1)
                 {
                     group = new XElement("Group", new XAttribute("Name", sGroupName));
                     group.Add(new XElement("Settings"));
@@ -41,8 +41,8 @@ namespace GalveVel
                 }
                 var settings = (from e in @group.Elements("Settings") select e).Single();
 
-                num = (from e in settings.Elements("Setting") where e.Attribute("Parameter").Value.Equals(sSettingName) select e).Count();
-                if (num < 1)
+                iMatches = (from e in settings.Elements("Setting") where e.Attribute("Parameter").Value.Equals(sSettingName) select e).Count();
+                if (iMatches < 1)
                 {
                     setting = new XElement("Setting", new XAttribute("Parameter", sSettingName));
                     settings.Add(setting);

@@ -103,7 +103,7 @@ namespace GalveVel
             // throw ArgumentOutOfRangeException.
             if (!SetExistingCompression())
             {
-                CurrentCompression = (ConverterISyntaxCompressionModel)CompressionList[0];
+                CurrentCompression = CompressionList[0];
             }
             return true;
         }

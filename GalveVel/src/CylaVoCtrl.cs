@@ -1084,7 +1084,7 @@ namespace GalveVel
             // The case of the workspace on screen; ExportWin reads it from the case manager.
             CaseMgr.ActiveCaseID = viewer.CaseID;
             winExport.CaseID = CaseMgr.ActiveCaseID;
-            winExport.CurrntWsPath = SelectedWsPath;
+            winExport.CurrentWsPath = SelectedWsPath;
 
             bool bReturn = (bool)winExport.ShowDialog();
             if (bReturn == true)
@@ -1631,7 +1631,7 @@ namespace GalveVel
             double dValue = 0;
             if (iTotal > 0)
             {
-                dValue = (((double)100) * ((double)iCounter) / ((double)iTotal));
+                dValue = 100.0 * iCounter / iTotal;
             }
 
             // Only if progress is valid
@@ -1767,7 +1767,7 @@ namespace GalveVel
             // The case of the workspace on screen; ExportWin reads it from the case manager.
             CaseMgr.ActiveCaseID = viewer.CaseID;
             winExport.CaseID = CaseMgr.ActiveCaseID;
-            winExport.CurrntWsPath = SelectedWsPath;
+            winExport.CurrentWsPath = SelectedWsPath;
 
             bool bReturn = (bool)winExport.ShowDialog();
             if (bReturn == true)

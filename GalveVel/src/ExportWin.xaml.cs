@@ -48,7 +48,7 @@ namespace GalveVel
             }
         }
         ExportActions _ExportAction;
-        public string CurrntWsPath;
+        public string CurrentWsPath;
 
         /// <summary>
         /// Constructor initializes default values and sets up scan list
@@ -167,10 +167,10 @@ namespace GalveVel
                 // ONLY CURRENTLY DISPLAYED SCAN
                 CaseScan thisScan = new CaseScan();
                 thisScan.CaseID = this.CaseID;
-                thisScan.SwsFile = this.CurrntWsPath;
+                thisScan.SwsFile = this.CurrentWsPath;
                 // For a path that does not exist, File.GetLastWriteTime returns a fixed default
                 // date instead of throwing.
-                thisScan.DateScanned = System.IO.File.GetLastWriteTime(this.CurrntWsPath);
+                thisScan.DateScanned = System.IO.File.GetLastWriteTime(this.CurrentWsPath);
                 listScans = new List<CaseScan>();
                 listScans.Add(thisScan);
             }

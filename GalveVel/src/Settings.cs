@@ -23,8 +23,8 @@ namespace GalveVel
             InputFolder = @"C:\OIAutoSave";
             OutputFolder = @"C:\OIAutoSave\Converted";
             CompressionQuality = 0.9;
-            CompressionType = 1;
-            ConversionFormat = 1;
+            CompressionType = (int)RalreLor.oiCompression.oiJPEGCompression;
+            ConversionFormat = (int)RalreLor.oiFormat.oi_Aperio;
             m_MRU = new List<string>();
         }
 
@@ -438,10 +438,10 @@ namespace GalveVel
 
                 // A Group without a Name attribute throws here and returns false.
                 var grouping = from e in @group.Elements("Group") where e.Attribute("Name").Value.Equals(sGroupName) select e;
-                int num;
+                int iMatches;
 
-                num = grouping.Count();
-                if (num < 1)
+                iMatches = grouping.Count();
+                if (iMatches < 1)
                 {
                     setting = new XElement("Group", new XAttribute("Name", sGroupName));
                     setting.Add(new XElement("Settings"));
@@ -453,8 +453,8 @@ namespace GalveVel
                 }
                 var settings = (from e in setting.Elements("Settings") select e).Single();
 
-                num = (from e in settings.Elements("Setting") where e.Attribute("Parameter").Value.Equals(sSettingName) select e).Count();
-                if (num < 1)
+                iMatches = (from e in settings.Elements("Setting") where e.Attribute("Parameter").Value.Equals(sSettingName) select e).Count();
+                if (iMatches < 1)
                 {
                     setting = new XElement("Setting", new XAttribute("Parameter", sSettingName));
                     settings.Add(setting);

@@ -677,7 +677,7 @@ namespace GalveVel
                     // Copying the file into memory and decoding with OnLoad means the bitmap does
                     // not keep the file open, so the workspace folder can be changed or deleted
                     // while the control shows the image.
-                    FileStream ImageStreamSource = (System.IO.FileStream)File.OpenRead(m_sSlideFile);
+                    FileStream ImageStreamSource = File.OpenRead(m_sSlideFile);
                     MemoryStream bufMemoryStream = new MemoryStream();
                     ImageStreamSource.CopyTo(bufMemoryStream);
                     bufMemoryStream.Seek(0, SeekOrigin.Begin);
@@ -733,7 +733,7 @@ namespace GalveVel
                 {
                     m_sLabelFile = sLabelFile;
 
-                    FileStream ImageStreamSource = (System.IO.FileStream)File.OpenRead(sLabelFile);
+                    FileStream ImageStreamSource = File.OpenRead(sLabelFile);
                     MemoryStream bufMemoryStream = new MemoryStream();
                     ImageStreamSource.CopyTo(bufMemoryStream);
                     bufMemoryStream.Seek(0, SeekOrigin.Begin);
@@ -987,11 +987,11 @@ namespace GalveVel
 
             // The marker cannot be drawn smaller than two of its corner lengths. Below that it
             // keeps a visible size and drops its corner decorations.
-            double overlixel=2*locmarker._dLength;  // Minimum marker size
+            double dMinMarkerSize=2*locmarker._dLength;  // Minimum marker size
 
             Boolean bMarkerVisible=true;
 
-            if (width < overlixel || height < overlixel )   // if smaller than the minimum marker size, hide the corners
+            if (width < dMinMarkerSize || height < dMinMarkerSize )   // if smaller than the minimum marker size, hide the corners
             {
                 bMarkerVisible = false;
             }
@@ -1002,18 +1002,18 @@ namespace GalveVel
 
             locmarker.ShowCorners(bMarkerVisible);
 
-            if (width < overlixel)
+            if (width < dMinMarkerSize)
             {
-                width = overlixel;
+                width = dMinMarkerSize;
                 // Growing one side keeps the stage aspect. Example: with a view 2000 by 1000
-                // microns wide and overlixel 20, width 20 gives height 10, and the next check then
+                // microns wide and dMinMarkerSize 20, width 20 gives height 10, and the next check then
                 // raises height to 20 and width to 40.
                 height = width * ((Ymax - Ymin) / (Xmax - Xmin));
             }
 
-            if (height < overlixel)
+            if (height < dMinMarkerSize)
             {
-                height = overlixel;
+                height = dMinMarkerSize;
                 width = height * ((Xmax - Xmin) / (Ymax - Ymin));
             }
 

@@ -43,7 +43,7 @@ namespace GalveVel
 		public void Apply()
 		{
 			// Get control setting(s)
-			double d = (double)( this.sliderOverlap.Value / 100.0 );
+			double d = this.sliderOverlap.Value / 100.0;
 			this._Viewer.OverlapFactor = d;
 			// Invert Pan Direciton setting
 			this._Viewer.PanReversed = this.chkInvertArrows.IsChecked.Value;

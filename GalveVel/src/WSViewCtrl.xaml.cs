@@ -572,7 +572,7 @@ namespace GalveVel
                 // Annotations are cleared before the sidecar file is read, so those from a
                 // previously loaded scan do not carry over.
                 WsView.OIAnnotationObjs.Clear();
-                LoadSwsAnnoations(SwsFilePath);
+                LoadSwsAnnotations(SwsFilePath);
                 SetupAnnotations(true);
 
                 if (progressDlg != null)
@@ -1974,7 +1974,7 @@ namespace GalveVel
             
         }
 
-        public void LoadSwsAnnoations(string SwsFile)
+        public void LoadSwsAnnotations(string SwsFile)
         {
             if (System.IO.File.Exists(SwsFile) == false)
             {
@@ -2066,29 +2066,29 @@ namespace GalveVel
                     // point back to the tip position.
                     double dlen = 0;
 
-                    double xtip = (double)endx;
+                    double xtip = endx;
                     double xpre;
 
                     if (tipx < endx)
                     {
-                        xpre = (double)tipx + (double)dlen;
+                        xpre = tipx + dlen;
                     }
                     else
                     {
-                        xpre = (double)tipx - (double)dlen;
+                        xpre = tipx - dlen;
                     }
 
 
-                    double ytip = (double)endy;
+                    double ytip = endy;
                     double ypre;
 
                     if (tipy < endy)
                     {
-                        ypre = (double)tipy + (double)dlen;
+                        ypre = tipy + dlen;
                     }
                     else
                     {
-                        ypre = (double)tipy - (double)dlen;
+                        ypre = tipy - dlen;
                     }
 
                     this.lineJoy.X1 = xtip;
@@ -2114,29 +2114,29 @@ namespace GalveVel
                     this.autoscroll.Margin = new Thickness(tipx - autoscroll.ActualWidth / 2, tipy - autoscroll.ActualHeight / 2, 0, 0);
 
                     double dlen = 0;
-                    double xtip = (double)endx;
+                    double xtip = endx;
                     double xpre;
 
                     if (tipx < endx)
                     {
-                        xpre = (double)tipx + (double)dlen;
+                        xpre = tipx + dlen;
                     }
                     else
                     {
-                        xpre = (double)tipx - (double)dlen;
+                        xpre = tipx - dlen;
                     }
 
 
-                    double ytip = (double)endy;
+                    double ytip = endy;
                     double ypre;
 
                     if (tipy < endy)
                     {
-                        ypre = (double)tipy + (double)dlen;
+                        ypre = tipy + dlen;
                     }
                     else
                     {
-                        ypre = (double)tipy - (double)dlen;
+                        ypre = tipy - dlen;
                     }
 
                     this.lineJoy.X1 = xtip;
@@ -2170,7 +2170,7 @@ namespace GalveVel
             double cw = this.ActualWidth;
             double ch = this.ActualHeight;
             double xspan = Math.Abs(right - left);
-            double mx = (double)this.ActualWidth / 5.0;
+            double mx = this.ActualWidth / 5.0;
 
             // The bar is hidden when the control has no size, the view has no span, or a fifth of
             // the width would be under 10 px. The width is still computed afterwards.

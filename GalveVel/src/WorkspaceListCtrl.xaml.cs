@@ -310,7 +310,7 @@ namespace GalveVel
                 });
             }
 
-        }   // end _PathWatcher_CHanged
+        }   // end _PathWatcher_Changed
 
 
 

@@ -21,7 +21,7 @@ namespace GalveVel.Annotations
         /// before they run.
         /// </summary>
         private WSViewCtrl _WsView;
-        private NorveZo.ViewerCntrl NorvoLin
+        private NorveZo.ViewerCntrl OIViewCtrl
         {
             get { 
                 if (_WsView != null)
@@ -44,9 +44,9 @@ namespace GalveVel.Annotations
             _WsView = viewer;
             Annotations = new List<AnnotationObject>();
 
-            NorvoLin.AnnotationObjSelected += NorvoLin_AnnotationObjSelected;
-            NorvoLin.AnnotationObjChanged += NorvoLin_AnnotationObjChanged;
-            NorvoLin.AnnotationObjAdded += NorvoLin_AnnotationObjAdded;
+            OIViewCtrl.AnnotationObjSelected += OIViewCtrl_AnnotationObjSelected;
+            OIViewCtrl.AnnotationObjChanged += OIViewCtrl_AnnotationObjChanged;
+            OIViewCtrl.AnnotationObjAdded += OIViewCtrl_AnnotationObjAdded;
             _WsView.AnnotationPropsChanged += _WsView_AnnotationPropsChanged;
             dgAnn.CellEditEnding += dgAnn_CellEditEnding;
         }
@@ -95,14 +95,13 @@ namespace GalveVel.Annotations
         /// <summary>
         /// Viewer indices are 1-based and grid rows 0-based, hence the minus one.
         /// </summary>
-        private void NorvoLin_AnnotationObjSelected(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
+        private void OIViewCtrl_AnnotationObjSelected(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
         {
             int indx = pObj.ObjIndex;
             dgAnn.SelectedIndex = indx - 1;
-            _OIAnnotationActions tmp = action;
         }
 
-        private void NorvoLin_AnnotationObjChanged(NorveZo.OIAnnotationObj pObj)
+        private void OIViewCtrl_AnnotationObjChanged(NorveZo.OIAnnotationObj pObj)
         {
             int indx = pObj.ObjIndex;
             // Rebuild first, since clearing the DataContext would otherwise drop the selection set
@@ -113,7 +112,7 @@ namespace GalveVel.Annotations
         /// <summary>
         /// Only a finished mouse drag adds a row; other add actions leave the grid as it is.
         /// </summary>
-        private void NorvoLin_AnnotationObjAdded(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
+        private void OIViewCtrl_AnnotationObjAdded(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
         {
             int indx = pObj.ObjIndex;
             switch (action)
@@ -143,12 +142,12 @@ namespace GalveVel.Annotations
             dgAnn.DataContext = null;
             Annotations.Clear();
 
-            for (int i = 0; i < NorvoLin.OIAnnotationObjs.Count; i++)
+            for (int i = 0; i < OIViewCtrl.OIAnnotationObjs.Count; i++)
             {
                 AnnotationObject obj = new AnnotationObject();
                 // Row i shows viewer item i + 1; ID keeps that 1-based number so it matches the
                 // viewer.
-                NorveZo.OIAnnotationObj oiObj = NorvoLin.OIAnnotationObjs[i + 1];
+                NorveZo.OIAnnotationObj oiObj = OIViewCtrl.OIAnnotationObjs[i + 1];
                 obj.ID = i + 1;
                 obj.TypeName = oiObj.Type.ToString();
                 obj.X = oiObj.XPosition;
@@ -170,7 +169,7 @@ namespace GalveVel.Annotations
                     case _oiAnnotationType.oiOval:
                         Ellipse el = new Ellipse();
                         el.StrokeThickness = 2;
-                        el.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
+                        el.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
                         el.Width = 20;
                         el.Height = 20;
                         obj.ShapeGraphic.Children.Add(el);
@@ -178,7 +177,7 @@ namespace GalveVel.Annotations
                     case _oiAnnotationType.oiRectangle:
                         Rectangle rect = new Rectangle();
                         rect.StrokeThickness = 2;
-                        rect.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
+                        rect.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
                         rect.Width = 20;
                         rect.Height = 20;
                         obj.ShapeGraphic.Children.Add(rect);
@@ -189,7 +188,7 @@ namespace GalveVel.Annotations
                         teb.FontFamily = new FontFamily("Courier New");
                         teb.FontSize = 24;
                         teb.FontWeight = System.Windows.FontWeights.Bold;
-                        teb.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
+                        teb.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
                         teb.VerticalAlignment = VerticalAlignment.Top;
                         teb.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
                         obj.ShapeGraphic.VerticalAlignment = VerticalAlignment.Top;
@@ -198,7 +197,7 @@ namespace GalveVel.Annotations
                     case _oiAnnotationType.oiArrow:
                         Polygon ar = new Polygon();
                         ar.StrokeThickness = 2;
-                        ar.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
+                        ar.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
                         // The arrow is filled with the stroke brush, so the head is drawn solid.
                         ar.Fill = ar.Stroke;
                         double minv = 0;
@@ -224,7 +223,7 @@ namespace GalveVel.Annotations
                     case _oiAnnotationType.oiLine:
                         Polygon line = new Polygon();
                         line.StrokeThickness = 2;
-                        line.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
+                        line.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
                         line.Fill = line.Stroke;
                         // Two points make a single diagonal across the 24-pixel icon.
                         Point L1 = new Point(0, 23);
@@ -238,10 +237,10 @@ namespace GalveVel.Annotations
                     default:
                         // Unknown types get a rectangle with no set size, so it only takes
                         // whatever space the panel gives it.
-                        Rectangle define = new Rectangle();
-                        define.StrokeThickness = 1;
-                        define.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)255, (byte)LineColor.R, (byte)LineColor.G, (byte)LineColor.B));
-                        obj.ShapeGraphic.Children.Add(define);
+                        Rectangle rectDefault = new Rectangle();
+                        rectDefault.StrokeThickness = 1;
+                        rectDefault.Stroke = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, LineColor.R, LineColor.G, LineColor.B));
+                        obj.ShapeGraphic.Children.Add(rectDefault);
                         break;
                 }
                 Annotations.Add(obj);
@@ -279,10 +278,9 @@ namespace GalveVel.Annotations
         }
 
         /// <summary>
-        /// Despite its name this button deletes all annotations, and only after the user confirms
-        /// with OK.
+        /// Deletes all annotations, but only after the user confirms with OK.
         /// </summary>
-        private void btnAnnNew_Click(object sender, RoutedEventArgs e)
+        private void btnAnnDeleteAll_Click(object sender, RoutedEventArgs e)
         {
             MessageBoxResult btn = MessageBox.Show("Are you sure you want to delete all annoations?", "Delete All", MessageBoxButton.OKCancel, MessageBoxImage.Exclamation);
             if (btn == MessageBoxResult.OK)
