@@ -59,9 +59,7 @@ namespace BelraTec
         {
             string npath = GetScanOutputRootPath();
 
-            string casepath = CaseID;
-
-            npath = npath + "\\" + casepath;
+            npath = npath + "\\" + CaseID;
             string fixedpath = ValidatePathChars(npath);
 
             if(Directory.Exists(fixedpath) == false)
@@ -78,16 +76,12 @@ namespace BelraTec
         /// </summary>
         public string ValidatePathChars(string s)
         {
-            string fpath = s;
-
             // Escaping inside a character class keeps characters like backslash or bracket, if
             // present in the set, from being read as regex syntax.
             Regex reg = new Regex(string.Format("[{0}]",
             Regex.Escape(new string(System.IO.Path.GetInvalidPathChars()))), RegexOptions.Compiled);
 
-            fpath = reg.Replace(fpath, "_");
-
-            return fpath;
+            return reg.Replace(s, "_");
         }
 
         private string GetDefaultCaseDBPath()
@@ -557,7 +551,7 @@ namespace BelraTec
                     var q = (from c in db.Scans where c.CaseID == CaseID select c).OrderBy(c => c.CaseID);
                     // The archive context stays open across both loops so every copied scan and
                     // case is written by the single save inside it.
-                    using (OICaseContext dbd = new OICaseContext(this.CaseDeletedDBFile))
+                    using (OICaseContext dbDeleted = new OICaseContext(this.CaseDeletedDBFile))
                     {
                         foreach (CaseScan cs in q)
                         {
@@ -571,7 +565,7 @@ namespace BelraTec
                             newScan.SwsFile = cs.SwsFile;
                             newScan.ScanKey = cs.ScanKey;
 
-                            dbd.Scans.Add(newScan);
+                            dbDeleted.Scans.Add(newScan);
                             // Removing while enumerating q only marks the entity as deleted;
                             // nothing leaves the main database until db.SaveChanges runs.
                             db.Scans.Remove(cs);
@@ -588,7 +582,7 @@ namespace BelraTec
                             newCase.DateModified = c.DateModified;
                             newCase.DateCreated = c.DateCreated;
                            
-                            dbd.Cases.Add(newCase);
+                            dbDeleted.Cases.Add(newCase);
                             db.Cases.Remove(c);
                         }
 
@@ -596,7 +590,7 @@ namespace BelraTec
                         // scans stay in the main database rather than being lost.
                         try
                         {
-                            dbd.SaveChanges();
+                            dbDeleted.SaveChanges();
                         }
                         catch (Exception ex)
                         {
@@ -644,7 +638,7 @@ namespace BelraTec
                     {
                         var q = (from c in db.Scans where c.ScanID == sID && c.CaseID == CaseID select c);
                         // A new archive context per ID keeps each ID's copies in a separate save.
-                        using (OICaseContext dbd = new OICaseContext(this.CaseDeletedDBFile))
+                        using (OICaseContext dbDeleted = new OICaseContext(this.CaseDeletedDBFile))
                         {
                             foreach (CaseScan cs in q)
                             {
@@ -655,13 +649,13 @@ namespace BelraTec
                                 newScan.SwsFile = cs.SwsFile;
                                 newScan.ScanKey = cs.ScanKey;
 
-                                dbd.Scans.Add(newScan);
+                                dbDeleted.Scans.Add(newScan);
                                 db.Scans.Remove(cs);
                             }
 
                             try
                             {
-                                dbd.SaveChanges();
+                                dbDeleted.SaveChanges();
                             }
                             catch (Exception ex1)
                             {
