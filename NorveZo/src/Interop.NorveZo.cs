@@ -7,7 +7,7 @@ namespace NorveZo {
     /// match the component's own numbering, since events are matched by id and not by name.
     /// </summary>
     [ComImport()]
-    [TypeLibType((short)(0x1000))]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
     [Guid("DBE449C0-45E3-479F-A21D-4138F249C141")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _IViewerCntrlEvents {
@@ -34,7 +34,7 @@ namespace NorveZo {
 
         [DispId(6)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void AutoScrollChanged(bool vbAcive, int tipx, int tipy, int endx, int endy);
+        void AutoScrollChanged(bool vbActive, int tipx, int tipy, int endx, int endy);
 
         /// <summary>
         /// The meaning of mode and val is defined by the native component; this signature only
@@ -50,7 +50,7 @@ namespace NorveZo {
     /// interface it implements, so the dispatch ids must match that component's type library, and a
     /// mismatch calls the wrong method rather than failing to compile.
     /// </summary>
-    [TypeLibType((short)(0x0002))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ComSourceInterfaces("NorveZo._IViewerCntrlEvents\0\0")]
     [Guid("75D22E00-C6E4-47AA-B0D9-3A7D666AB2A4")]
     [ClassInterface(ClassInterfaceType.None)]
@@ -151,7 +151,7 @@ namespace NorveZo {
     
     [Guid("D8516CF2-A18C-450A-AD68-2C0B915612DA")]
     [ClassInterface(ClassInterfaceType.None)]
-    [TypeLibType((short)(0x0002))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ComImport()]
     public partial class OIAnnotationObjClass : IOIAnnotationObj, OIAnnotationObj {
         
@@ -280,7 +280,7 @@ namespace NorveZo {
     public delegate void _IViewerCntrlEvents_AnnotationObjChangedEventHandler([MarshalAs(UnmanagedType.Interface)] OIAnnotationObj pObj);
 
     [ComVisible(false)]
-    public delegate void _IViewerCntrlEvents_AutoScrollChangedEventHandler(bool vbAcive, int tipx, int tipy, int endx, int endy);
+    public delegate void _IViewerCntrlEvents_AutoScrollChangedEventHandler(bool vbActive, int tipx, int tipy, int endx, int endy);
 
     [ComVisible(false)]
     public delegate void _IViewerCntrlEvents_ProgressEventEventHandler([In()] int mode, [In()] int val);
@@ -288,7 +288,7 @@ namespace NorveZo {
     [ComImport()]
     [Guid("F2A3F156-B9E4-43F7-AAF5-7DD0A6F2C0F0")]
     [ClassInterface(ClassInterfaceType.None)]
-    [TypeLibType((short)(0x0002))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     public partial class OIAnnotationObjsClass : IOIAnnotationObjs, OIAnnotationObjs, System.Collections.IEnumerable {
         
         /// <summary>
@@ -301,7 +301,7 @@ namespace NorveZo {
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, " +
             "CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50" +
             "a3a")]
-        [TypeLibFunc((short)(0x0001))]
+        [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
         public virtual extern System.Collections.IEnumerator GetEnumerator();
         
         [DispId(3)]

@@ -11,7 +11,7 @@ namespace NorveZo {
     }
 
     [ComEventInterface(typeof(_IViewerCntrlEvents), typeof(_IViewerCntrlEvents_EventProvider))]
-    [TypeLibType((short)(0x0010))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public interface _IViewerCntrlEvents_Event {
         event _IViewerCntrlEvents_BitmapChangedEventHandler BitmapChanged;

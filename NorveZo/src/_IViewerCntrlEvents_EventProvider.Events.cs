@@ -58,7 +58,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     return;
                 }

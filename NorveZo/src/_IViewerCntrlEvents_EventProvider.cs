@@ -29,33 +29,17 @@ namespace NorveZo
         private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
         
         /// <summary>
-        /// Looks up the connection point for the event interface named by the GUID below and starts
+        /// Looks up the connection point for the event interface by its GUID and starts
         /// an empty sink list. It runs under the caller's lock, so two threads cannot both connect.
         /// </summary>
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
-            System.Guid tmp = new System.Guid(new byte[] {
-                        192,
-                        73,
-                        228,
-                        219,
-                        227,
-                        69,
-                        159,
-                        71,
-                        162,
-                        29,
-                        65,
-                        56,
-                        242,
-                        73,
-                        193,
-                        65});
+            System.Guid iid = typeof(_IViewerCntrlEvents).GUID;
             // This is reached only while m_ConnectionPoint is null, so a released connection point
             // is looked up again rather than reused.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPointContainer.FindConnectionPoint(ref iid, out pCP);
+            m_ConnectionPoint = pCP;
             // Sinks from an earlier connection were dropped along with the old list, so starting
             // empty keeps the list and the connection point in step.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -75,7 +59,7 @@ namespace NorveZo
                 // serialized against the others. lockTaken lets the finally block exit only if
                 // Enter succeeded.
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     // This is the first subscription, or the first since the last handler was
                     // removed.
@@ -113,21 +97,18 @@ namespace NorveZo
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
                 // Null before the first add_ and after the last removal.
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
                             // Sinks for other events share this list and have null in this field,
                             // so the null check skips them.
-                            if (((esh.m_BitmapChangedDelegate != null) 
-                                        && esh.m_BitmapChangedDelegate.Equals(handler)))
+                            if (esh.m_BitmapChangedDelegate != null && esh.m_BitmapChangedDelegate.Equals(handler))
                             {
                                 // The cookie is still held in esh, so dropping the entry before
                                 // Unadvise does not lose it.
@@ -136,7 +117,7 @@ namespace NorveZo
                                 // cnt was taken before RemoveAt, so 1 means the list is now empty.
                                 // With two sinks, cnt is 2, one sink stays, and the connection is
                                 // kept.
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     // Releases the connection point. With both fields null, the
                                     // next add_ calls Init again.
@@ -173,7 +154,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -202,23 +183,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_PreviewBitmapChangedDelegate != null) 
-                                        && esh.m_PreviewBitmapChangedDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_PreviewBitmapChangedDelegate != null && esh.m_PreviewBitmapChangedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -250,7 +228,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -280,23 +258,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_AnnotationObjAddedDelegate != null) 
-                                        && esh.m_AnnotationObjAddedDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_AnnotationObjAddedDelegate != null && esh.m_AnnotationObjAddedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -328,7 +303,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -356,23 +331,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_AnnotationObjSelectedDelegate != null) 
-                                        && esh.m_AnnotationObjSelectedDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_AnnotationObjSelectedDelegate != null && esh.m_AnnotationObjSelectedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -404,7 +376,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -432,23 +404,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_AnnotationObjChangedDelegate != null) 
-                                        && esh.m_AnnotationObjChangedDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_AnnotationObjChangedDelegate != null && esh.m_AnnotationObjChangedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -480,7 +449,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -508,23 +477,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_AutoScrollChangedDelegate != null) 
-                                        && esh.m_AutoScrollChangedDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_AutoScrollChangedDelegate != null && esh.m_AutoScrollChangedDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -556,7 +522,7 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_ConnectionPoint == null))
+                if (m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
@@ -584,23 +550,20 @@ namespace NorveZo
             try
             {
                 System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((m_aEventSinkHelpers != null))
+                if (m_aEventSinkHelpers != null)
                 {
                     int cnt = m_aEventSinkHelpers.Count;
                     int i = 0;
-                    if ((0 < cnt))
+                    if (0 < cnt)
                     {
-                        for (
-                        ; (i < cnt); 
-                        i = (i + 1))
+                        for (; i < cnt; i++)
                         {
-                            _IViewerCntrlEvents_SinkHelper esh = ((_IViewerCntrlEvents_SinkHelper)(m_aEventSinkHelpers[i]));
-                            if (((esh.m_ProgressEventDelegate != null) 
-                                        && esh.m_ProgressEventDelegate.Equals(handler)))
+                            _IViewerCntrlEvents_SinkHelper esh = (_IViewerCntrlEvents_SinkHelper)m_aEventSinkHelpers[i];
+                            if (esh.m_ProgressEventDelegate != null && esh.m_ProgressEventDelegate.Equals(handler))
                             {
                                 m_aEventSinkHelpers.RemoveAt(i);
                                 m_ConnectionPoint.Unadvise(esh.m_dwCookie);
-                                if ((cnt == 1))
+                                if (cnt == 1)
                                 {
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                                     m_ConnectionPoint = null;
@@ -628,7 +591,7 @@ namespace NorveZo
         /// </summary>
         public _IViewerCntrlEvents_EventProvider(object container)
         {
-            this.m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(container));
+            this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
         
         public void Dispose()
