@@ -10,7 +10,7 @@ namespace RalreLor
     /// event provider's Init asks the connection point container for.
     /// </summary>
     [ComImport()]
-    [TypeLibType((short)(0x1000))]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
     [Guid("7C1E9097-198A-4795-94DC-E3407C446948")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _IConversionCntrlEvents
@@ -28,7 +28,7 @@ namespace RalreLor
     public delegate void _IConversionCntrlEvents_ConversionCompleteEventHandler([In()] [MarshalAs(UnmanagedType.BStr)] string filename);
 
     [ComEventInterface(typeof(_IConversionCntrlEvents), typeof(_IConversionCntrlEvents_EventProvider))]
-    [TypeLibType((short)(0x0010))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
     [ComVisible(false)]
     public interface _IConversionCntrlEvents_Event
     {
@@ -47,16 +47,14 @@ namespace RalreLor
         public _IConversionCntrlEvents_ConversionCompleteEventHandler m_ConversionCompleteDelegate;
         public int m_dwCookie;
 
-        public void ProgressEvent(int a, int b)
+        public void ProgressEvent(int mode, int val)
         {
-            if (m_ProgressEventDelegate != null) m_ProgressEventDelegate(a, b);
-            return;
+            if (m_ProgressEventDelegate != null) m_ProgressEventDelegate(mode, val);
         }
 
-        public void ConversionComplete(string a)
+        public void ConversionComplete(string filename)
         {
-            if (m_ConversionCompleteDelegate != null) m_ConversionCompleteDelegate(a);
-            return;
+            if (m_ConversionCompleteDelegate != null) m_ConversionCompleteDelegate(filename);
         }
 
         internal _IConversionCntrlEvents_SinkHelper()
@@ -71,7 +69,7 @@ namespace RalreLor
     /// Interface IConversionCntrl
     /// </summary>
     [ComImport()]
-    [TypeLibType((short)(4288))]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     [Guid("5B0F8A1E-3C47-4D2B-9E61-0A7C2D4F8B13")]
     public interface IConversionCntrl
     {
@@ -105,7 +103,7 @@ namespace RalreLor
     }
 
     [ComImport()]
-    [TypeLibType((short)(0x0002))]
+    [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ComSourceInterfaces("RalreLor._IConversionCntrlEvents\0\0")]
     [Guid("A9E3C5D7-61F2-4B8E-8C05-2F7D9B1E4A60")]
     [ClassInterface(ClassInterfaceType.None)]

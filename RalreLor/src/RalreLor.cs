@@ -1,20 +1,13 @@
 namespace RalreLor
 {
-    using System.Diagnostics.CodeAnalysis;
-    using System.Diagnostics.Contracts;
-    using System.Diagnostics.Eventing;
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
-    using System.Runtime.Versioning;
-    using System.Security;
-    using System.Security.Permissions;
     
     
     /// <summary>
     /// Mirrors the converter's ProgressEvent signature one for one; changing a parameter type breaks
     /// the event sink.
     /// </summary>
-    public delegate void _IConversionCntrlEvents_ProgressEventEventHandler([System.Runtime.InteropServices.InAttribute()] int mode, [System.Runtime.InteropServices.InAttribute()] int val);
+    public delegate void _IConversionCntrlEvents_ProgressEventEventHandler([In()] int mode, [In()] int val);
 
     /// <summary>
     /// Values cross COM as integers, so each number must match the converter's type library rather

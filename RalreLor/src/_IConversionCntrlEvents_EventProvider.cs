@@ -1,44 +1,40 @@
 namespace RalreLor
 {
-    internal sealed partial class _IConversionCntrlEvents_EventProvider : global::RalreLor._IConversionCntrlEvents_Event, global::System.IDisposable
+    internal sealed partial class _IConversionCntrlEvents_EventProvider : _IConversionCntrlEvents_Event, System.IDisposable
     {
-        private global::System.Runtime.InteropServices.ComTypes.IConnectionPointContainer
-            m_ConnectionPointContainer;
+        private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
         /// <summary>
         /// One sink per added handler, shared by both event kinds.
         /// </summary>
-        private global::System.Collections.ArrayList m_aEventSinkHelpers;
-        private global::System.Runtime.InteropServices.ComTypes.IConnectionPoint
-            m_ConnectionPoint;
+        private System.Collections.ArrayList m_aEventSinkHelpers;
+        private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 
         private void Init()
         {
-            global::System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = default(global::System.Runtime.InteropServices.ComTypes.IConnectionPoint);
+            System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
             // Interface ID of the event interface whose connection point the container is asked
             // for.
-            global::System.Guid eventsGuid = new global::System.Guid("7C1E9097-198A-4795-94DC-E3407C446948");
+            System.Guid eventsGuid = typeof(_IConversionCntrlEvents).GUID;
             this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsGuid, out connectionPoint);
             this.m_ConnectionPoint = connectionPoint;
-            this.m_aEventSinkHelpers = new global::System.Collections.ArrayList();
-            return;
+            this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
-        public void add_ProgressEvent(global::RalreLor._IConversionCntrlEvents_ProgressEventEventHandler
-            handler)
+        public void add_ProgressEvent(_IConversionCntrlEvents_ProgressEventEventHandler handler)
         {
             bool lockTaken = false;
             try
             {
                 // lockTaken ensures Exit runs only when Enter actually acquired the lock.
-                global::System.Threading.Monitor.Enter(this, ref lockTaken);
+                System.Threading.Monitor.Enter(this, ref lockTaken);
                 // The connection point is looked up lazily on the first add, and again after the
                 // last listener has been removed.
-                if ((this.m_ConnectionPoint == null))
+                if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
-                global::RalreLor._IConversionCntrlEvents_SinkHelper sinkHelper = new global::RalreLor._IConversionCntrlEvents_SinkHelper();
+                _IConversionCntrlEvents_SinkHelper sinkHelper = new _IConversionCntrlEvents_SinkHelper();
                 int cookie = 0;
                 // The cookie returned by Advise is the only key Unadvise accepts, so it is kept on
                 // the sink. If Advise throws, the sink is never added to the list.
@@ -51,34 +47,32 @@ namespace RalreLor
             {
                 if (lockTaken)
                 {
-                    global::System.Threading.Monitor.Exit(this);
+                    System.Threading.Monitor.Exit(this);
                 }
             }
-            return;
         }
 
-        public void remove_ProgressEvent(global::RalreLor._IConversionCntrlEvents_ProgressEventEventHandler
-            handler)
+        public void remove_ProgressEvent(_IConversionCntrlEvents_ProgressEventEventHandler handler)
         {
             bool lockTaken = false;
             try
             {
-                global::System.Threading.Monitor.Enter(this, ref lockTaken);
-                global::System.Collections.ArrayList helpers = this.m_aEventSinkHelpers;
+                System.Threading.Monitor.Enter(this, ref lockTaken);
+                System.Collections.ArrayList helpers = this.m_aEventSinkHelpers;
                 // Null when nothing was ever added or the last sink was removed. Removing then, or
                 // removing an unknown handler, does nothing.
-                if ((helpers != null))
+                if (helpers != null)
                 {
                     int count = helpers.Count;
                     int index = 0;
-                    if ((0 < count))
+                    if (0 < count)
                     {
                         do
                         {
-                            global::RalreLor._IConversionCntrlEvents_SinkHelper sinkHelper = ((global::RalreLor._IConversionCntrlEvents_SinkHelper)(helpers[index]));
+                            _IConversionCntrlEvents_SinkHelper sinkHelper = (_IConversionCntrlEvents_SinkHelper)helpers[index];
                             // Each sink holds the delegate for only one event kind, so sinks of
                             // the other kind have null here and are skipped.
-                            if ((sinkHelper.m_ProgressEventDelegate != null))
+                            if (sinkHelper.m_ProgressEventDelegate != null)
                             {
                                 if (sinkHelper.m_ProgressEventDelegate.Equals(handler))
                                 {
@@ -93,18 +87,18 @@ namespace RalreLor
                                     // stays open. With a single sink left (count 1), removing it
                                     // releases the connection point and nulls both fields, so the
                                     // next add runs Init again.
-                                    if ((count > 1))
+                                    if (count > 1)
                                     {
                                         break;
                                     }
-                                    global::System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
                                     this.m_aEventSinkHelpers = null;
                                     break;
                                 }
                             }
                             index++;
-                        } while ((index < count));
+                        } while (index < count);
                     }
                 }
             }
@@ -112,24 +106,22 @@ namespace RalreLor
             {
                 if (lockTaken)
                 {
-                    global::System.Threading.Monitor.Exit(this);
+                    System.Threading.Monitor.Exit(this);
                 }
             }
-            return;
         }
 
-        public void add_ConversionComplete(global::RalreLor._IConversionCntrlEvents_ConversionCompleteEventHandler
-            handler)
+        public void add_ConversionComplete(_IConversionCntrlEvents_ConversionCompleteEventHandler handler)
         {
             bool lockTaken = false;
             try
             {
-                global::System.Threading.Monitor.Enter(this, ref lockTaken);
-                if ((this.m_ConnectionPoint == null))
+                System.Threading.Monitor.Enter(this, ref lockTaken);
+                if (this.m_ConnectionPoint == null)
                 {
                     this.Init();
                 }
-                global::RalreLor._IConversionCntrlEvents_SinkHelper sinkHelper = new global::RalreLor._IConversionCntrlEvents_SinkHelper();
+                _IConversionCntrlEvents_SinkHelper sinkHelper = new _IConversionCntrlEvents_SinkHelper();
                 int cookie = 0;
                 this.m_ConnectionPoint.Advise(sinkHelper, out cookie);
                 sinkHelper.m_dwCookie = cookie;
@@ -140,47 +132,45 @@ namespace RalreLor
             {
                 if (lockTaken)
                 {
-                    global::System.Threading.Monitor.Exit(this);
+                    System.Threading.Monitor.Exit(this);
                 }
             }
-            return;
         }
 
-        public void remove_ConversionComplete(global::RalreLor._IConversionCntrlEvents_ConversionCompleteEventHandler
-            handler)
+        public void remove_ConversionComplete(_IConversionCntrlEvents_ConversionCompleteEventHandler handler)
         {
             bool lockTaken = false;
             try
             {
-                global::System.Threading.Monitor.Enter(this, ref lockTaken);
-                global::System.Collections.ArrayList helpers = this.m_aEventSinkHelpers;
-                if ((helpers != null))
+                System.Threading.Monitor.Enter(this, ref lockTaken);
+                System.Collections.ArrayList helpers = this.m_aEventSinkHelpers;
+                if (helpers != null)
                 {
                     int count = helpers.Count;
                     int index = 0;
-                    if ((0 < count))
+                    if (0 < count)
                     {
                         do
                         {
-                            global::RalreLor._IConversionCntrlEvents_SinkHelper sinkHelper = ((global::RalreLor._IConversionCntrlEvents_SinkHelper)(helpers[index]));
-                            if ((sinkHelper.m_ConversionCompleteDelegate != null))
+                            _IConversionCntrlEvents_SinkHelper sinkHelper = (_IConversionCntrlEvents_SinkHelper)helpers[index];
+                            if (sinkHelper.m_ConversionCompleteDelegate != null)
                             {
                                 if (sinkHelper.m_ConversionCompleteDelegate.Equals(handler))
                                 {
                                     helpers.RemoveAt(index);
                                     this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
-                                    if ((count > 1))
+                                    if (count > 1)
                                     {
                                         break;
                                     }
-                                    global::System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
                                     this.m_ConnectionPoint = null;
                                     this.m_aEventSinkHelpers = null;
                                     break;
                                 }
                             }
                             index++;
-                        } while ((index < count));
+                        } while (index < count);
                     }
                 }
             }
@@ -188,19 +178,16 @@ namespace RalreLor
             {
                 if (lockTaken)
                 {
-                    global::System.Threading.Monitor.Exit(this);
+                    System.Threading.Monitor.Exit(this);
                 }
             }
-            return;
         }
 
         public _IConversionCntrlEvents_EventProvider(object container)
         {
             // Throws InvalidCastException if the object is not a connection point container.
             // Nothing is looked up on the control until the first add.
-            this.m_ConnectionPointContainer = ((global::System.Runtime.InteropServices.ComTypes.IConnectionPointContainer
-                )(container));
-            return;
+            this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
         public void Dispose()
@@ -208,8 +195,7 @@ namespace RalreLor
             this.Release();
             // The finalizer's work has already been done here, so the runtime is told not to run
             // it again.
-            global::System.GC.SuppressFinalize(this);
-            return;
+            System.GC.SuppressFinalize(this);
         }
     }
 }
