@@ -857,7 +857,7 @@ namespace GalveVel
                 this.UpdateLayout();
                 // Folder style shows the workspace list; every other style shows the case list.
                 // The layout pass runs first so the list has its real size when it refreshes.
-                if ((ViewStyle == ViewStyles.ViewStyleFolder))
+                if (ViewStyle == ViewStyles.ViewStyleFolder)
                 {
                     gridCases.Visibility = Visibility.Collapsed;
                     _CaseList.Visibility = Visibility.Collapsed;
@@ -888,7 +888,7 @@ namespace GalveVel
 			// matches the icon and check state to it.
 			if (!IsLoadListVisible)
 			{
-				if ((ViewStyle == ViewStyles.ViewStyleFolder))
+				if (ViewStyle == ViewStyles.ViewStyleFolder)
 				{
                     gridCases.Visibility = Visibility.Collapsed;
                     gridLoad.Visibility = Visibility.Visible;
@@ -1351,8 +1351,6 @@ namespace GalveVel
                         // percent.
                         if (ProgressMax > 0)
                         {
-                            int iVal = 100 * val / ProgressMax;
-
                             this.Dispatcher.Invoke(() => 
                             { 
                                 UpdateProgress(val, ProgressMax); 
@@ -1418,14 +1416,14 @@ namespace GalveVel
         /// </summary>
         private string ConvertCommaFormat(string sVal)
         {
-            string VariableString = sVal;
+            string sConverted = sVal;
 
             if (sVal.Contains(","))
             {
-                VariableString = sVal.Replace(",", ".");
+                sConverted = sVal.Replace(",", ".");
             }
 
-            return VariableString;
+            return sConverted;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace GalveVel.Annotations
         /// before they run.
         /// </summary>
         private WSViewCtrl _WsView;
-        private NorveZo.ViewerCntrl OIViewCtrl
+        private NorveZo.ViewerCntrl NorvoLin
         {
             get { 
                 if (_WsView != null)
@@ -44,9 +44,9 @@ namespace GalveVel.Annotations
             _WsView = viewer;
             Annotations = new List<AnnotationObject>();
 
-            OIViewCtrl.AnnotationObjSelected += OIViewCtrl_AnnotationObjSelected;
-            OIViewCtrl.AnnotationObjChanged += OIViewCtrl_AnnotationObjChanged;
-            OIViewCtrl.AnnotationObjAdded += OIViewCtrl_AnnotationObjAdded;
+            NorvoLin.AnnotationObjSelected += NorvoLin_AnnotationObjSelected;
+            NorvoLin.AnnotationObjChanged += NorvoLin_AnnotationObjChanged;
+            NorvoLin.AnnotationObjAdded += NorvoLin_AnnotationObjAdded;
             _WsView.AnnotationPropsChanged += _WsView_AnnotationPropsChanged;
             dgAnn.CellEditEnding += dgAnn_CellEditEnding;
         }
@@ -95,13 +95,13 @@ namespace GalveVel.Annotations
         /// <summary>
         /// Viewer indices are 1-based and grid rows 0-based, hence the minus one.
         /// </summary>
-        private void OIViewCtrl_AnnotationObjSelected(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
+        private void NorvoLin_AnnotationObjSelected(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
         {
             int indx = pObj.ObjIndex;
             dgAnn.SelectedIndex = indx - 1;
         }
 
-        private void OIViewCtrl_AnnotationObjChanged(NorveZo.OIAnnotationObj pObj)
+        private void NorvoLin_AnnotationObjChanged(NorveZo.OIAnnotationObj pObj)
         {
             int indx = pObj.ObjIndex;
             // Rebuild first, since clearing the DataContext would otherwise drop the selection set
@@ -112,7 +112,7 @@ namespace GalveVel.Annotations
         /// <summary>
         /// Only a finished mouse drag adds a row; other add actions leave the grid as it is.
         /// </summary>
-        private void OIViewCtrl_AnnotationObjAdded(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
+        private void NorvoLin_AnnotationObjAdded(NorveZo.OIAnnotationObj pObj, NorveZo._OIAnnotationActions action)
         {
             int indx = pObj.ObjIndex;
             switch (action)
@@ -142,12 +142,12 @@ namespace GalveVel.Annotations
             dgAnn.DataContext = null;
             Annotations.Clear();
 
-            for (int i = 0; i < OIViewCtrl.OIAnnotationObjs.Count; i++)
+            for (int i = 0; i < NorvoLin.OIAnnotationObjs.Count; i++)
             {
                 AnnotationObject obj = new AnnotationObject();
                 // Row i shows viewer item i + 1; ID keeps that 1-based number so it matches the
                 // viewer.
-                NorveZo.OIAnnotationObj oiObj = OIViewCtrl.OIAnnotationObjs[i + 1];
+                NorveZo.OIAnnotationObj oiObj = NorvoLin.OIAnnotationObjs[i + 1];
                 obj.ID = i + 1;
                 obj.TypeName = oiObj.Type.ToString();
                 obj.X = oiObj.XPosition;
